@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelMapDataInfo
+{
+    public int id;
+    public int[][] itemList;
+}
