@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using System;
 using UnityEngine.SceneManagement;
-using UnityEngine.EventSystems;
-using UnityEngine.U2D;
 
 public class ShopPanelCtrl : UIManage {
 

@@ -1,5 +1,3 @@
-using Ket;
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,10 +1,7 @@
 using Facebook.Unity;
-using Ket;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using LitJson;
-using UnityEngine.Networking;
 
 //*****************************
 /// <summary>

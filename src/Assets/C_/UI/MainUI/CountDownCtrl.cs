@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
-using Excel;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using mygame;
 
 public class CountDownCtrl : UIManage
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using LitJson;
 
 /// <summary>
 /// 俏锋 -- 地刺

@@ -1,0 +1,34 @@
+// Stands in for the Facebook SDK for Unity (Facebook.Unity): start-up and app-event analytics.
+// A plain stand-in written for the game's scripts; not the SDK's code. Nothing is sent: logged events are kept.
+using System.Collections.Generic;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+
+    public delegate void HideUnityDelegate(bool isUnityShown);
+
+    public static class FB
+    {
+        /// Names of the app events logged, in order.
+        public static List<string> loggedEvents = new List<string>();
+
+        public static bool IsInitialized { get; private set; }
+
+        /// Starts at once and calls back.
+        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
+        {
+            IsInitialized = true;
+            onInitComplete?.Invoke();
+        }
+
+        public static void ActivateApp()
+        {
+        }
+
+        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        {
+            loggedEvents.Add(logEvent);
+        }
+    }
+}

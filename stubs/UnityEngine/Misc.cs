@@ -1,0 +1,183 @@
+// Stands in for the Unity engine's Debug, GUI, Handheld, AndroidJava*, Camera, audio, particles, Animator,
+// SpriteRenderer and 2D colliders. Nothing is drawn or heard: they keep their state.
+// A plain stand-in written for the game's scripts; not Unity's code.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Console.WriteLine("Error: " + message);
+        public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
+    }
+
+    public class GUIStyleState
+    {
+        public Texture2D background { get; set; }
+        public Color textColor { get; set; } = Color.black;
+    }
+
+    public class GUIStyle
+    {
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public int fontSize { get; set; }
+        public Font font { get; set; }
+    }
+
+    public static class GUI
+    {
+        /// Nothing is drawn; the last label is kept.
+        public static string lastLabel { get; private set; }
+
+        public static void Label(Rect position, string text, GUIStyle style) => lastLabel = text;
+    }
+
+    public static class Handheld
+    {
+        /// How many times Vibrate ran.
+        public static int vibrations { get; private set; }
+
+        public static void Vibrate() => vibrations++;
+
+        internal static void Reset() => vibrations = 0;
+    }
+
+    /// Java calls are remembered ("class.method" or "method"), never made, never thrown.
+    public class AndroidJavaObject : IDisposable
+    {
+        public static readonly List<string> calls = new List<string>();
+        internal readonly string className;
+
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+        public void Call(string methodName, params object[] args) => calls.Add(className + "." + methodName);
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            calls.Add(className + "." + methodName);
+            return Blank<T>(className + "." + methodName);
+        }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            calls.Add(className + "." + fieldName);
+            return Blank<T>(className + "." + fieldName);
+        }
+
+        static T Blank<T>(string what) => typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject(what) : default(T);
+
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; set; } = true;
+
+        /// The first active enabled camera tagged "MainCamera" or named "Main Camera".
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject g in Engine.objects)
+                {
+                    if (g.destroyed || g.asset || !g.activeInHierarchy || (g.tagName != "MainCamera" && g.objName != "Main Camera")) continue;
+                    foreach (Component c in g.comps)
+                    {
+                        if (c is Camera cam && !cam.destroyed && cam.enabled) return cam;
+                    }
+                }
+                return null;
+            }
+        }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        bool playing;
+        double startedAt;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+
+        /// Playing from Play() until Stop() or the clip's end (unless looping).
+        public bool isPlaying => playing && (loop || clip is null || Time.now - startedAt < clip.length);
+
+        public void Play()
+        {
+            playing = true;
+            startedAt = Time.now;
+        }
+
+        public void Stop() => playing = false;
+
+        public void PlayOneShot(AudioClip oneShot) { }
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        bool playing;
+
+        public bool isPlaying => playing;
+        public void Play() => playing = true;
+        public void Stop() => playing = false;
+    }
+
+    public sealed class Animator : Behaviour
+    {
+        /// The state last played.
+        public string state { get; private set; }
+
+        public void Play(string stateName) => state = stateName;
+        public void Play(string stateName, int layer) => state = stateName;
+        public void Play(string stateName, int layer, float normalizedTime) => state = stateName;
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+
+        internal virtual Vector2 BoxSize => Vector2.one;
+
+        /// Centre (x, y) and size (width, height) of the box in world units.
+        internal Rect WorldBox()
+        {
+            Vector3 s = transform.lossyScale;
+            Vector3 p = transform.position;
+            Vector2 size = BoxSize;
+            return new Rect(p.x + offset.x * s.x, p.y + offset.y * s.y, Math.Abs(size.x * s.x), Math.Abs(size.y * s.y));
+        }
+    }
+
+    public sealed class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+
+        internal override Vector2 BoxSize => size;
+    }
+}
