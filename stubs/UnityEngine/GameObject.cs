@@ -47,7 +47,6 @@ namespace UnityEngine
         public bool activeSelf => self;
         public bool activeInHierarchy => self && !destroyed && (tr.parentT is null || tr.parentT.go.activeInHierarchy);
         public string tag { get { return tagName; } set { tagName = value; } }
-        public bool CompareTag(string t) => tagName == t;
 
         public void SetActive(bool value)
         {
@@ -186,13 +185,8 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.tr;
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -209,7 +203,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) mb.EnabledChanged();
             }
         }
-
-        public bool isActiveAndEnabled => on && !(go is null) && go.activeInHierarchy;
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -46,11 +44,9 @@ namespace UnityEngine
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -80,8 +76,6 @@ namespace UnityEngine
         public float y;
         public float z;
         public float w;
-
-        public static Quaternion identity => new Quaternion { w = 1 };
 
         public static Quaternion Euler(float ex, float ey, float ez) => Euler(new Vector3(ex, ey, ez));
 
@@ -144,10 +138,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
-        public static Color white => new Color(1, 1, 1, 1);
-        public static Color black => new Color(0, 0, 0, 1);
-        public static Color red => new Color(1, 0, 0, 1);
-
         public static Color Lerp(Color x, Color y, float t)
         {
             t = Mathf.Clamp01(t);
@@ -163,42 +153,22 @@ namespace UnityEngine
 
     public static class ColorUtility
     {
-        static readonly string[] names = { "red", "cyan", "blue", "darkblue", "lightblue", "purple", "yellow", "lime", "fuchsia", "white", "silver", "grey", "black", "orange", "brown", "maroon", "green", "olive", "navy", "teal", "aqua", "magenta" };
-        static readonly string[] hexes = { "FF0000", "00FFFF", "0000FF", "0000A0", "ADD8E6", "800080", "FFFF00", "00FF00", "FF00FF", "FFFFFF", "C0C0C0", "808080", "000000", "FFA500", "A52A2A", "800000", "008000", "808000", "000080", "008080", "00FFFF", "FF00FF" };
-
-        /// "#RGB", "#RGBA", "#RRGGBB", "#RRGGBBAA" or a colour name.
+        /// "#RGB", "#RGBA", "#RRGGBB" or "#RRGGBBAA".
         public static bool TryParseHtmlString(string htmlString, out Color color)
         {
             color = new Color(1, 1, 1, 1);
-            if (string.IsNullOrEmpty(htmlString))
+            if (string.IsNullOrEmpty(htmlString) || htmlString[0] != '#')
             {
                 return false;
             }
-            string s = htmlString.Trim();
-            if (!s.StartsWith("#"))
-            {
-                int i = Array.IndexOf(names, s.ToLowerInvariant());
-                if (i < 0)
-                {
-                    return false;
-                }
-                s = hexes[i];
-            }
-            else
-            {
-                s = s.Substring(1);
-            }
+            string s = htmlString.Substring(1);
             if (s.Length == 3 || s.Length == 4)
             {
                 string longer = "";
                 foreach (char c in s) longer += new string(c, 2);
                 s = longer;
             }
-            if (s.Length != 6 && s.Length != 8)
-            {
-                return false;
-            }
-            if (!uint.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint v))
+            if ((s.Length != 6 && s.Length != 8) || !uint.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint v))
             {
                 return false;
             }

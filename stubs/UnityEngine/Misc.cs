@@ -9,7 +9,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }
@@ -17,7 +16,7 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Texture2D background { get; set; }
-        public Color textColor { get; set; } = Color.black;
+        public Color textColor { get; set; } = new Color(0, 0, 0, 1);
     }
 
     public class GUIStyle
@@ -29,10 +28,8 @@ namespace UnityEngine
 
     public static class GUI
     {
-        /// Nothing is drawn; the last label is kept.
-        public static string lastLabel { get; private set; }
-
-        public static void Label(Rect position, string text, GUIStyle style) => lastLabel = text;
+        /// Nothing is drawn.
+        public static void Label(Rect position, string text, GUIStyle style) { }
     }
 
     public static class Handheld
@@ -80,7 +77,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
 
         /// The first active enabled camera tagged "MainCamera" or named "Main Camera".
         public static Camera main
@@ -103,25 +99,16 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         bool playing;
-        double startedAt;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
 
-        /// Playing from Play() until Stop() or the clip's end (unless looping).
-        public bool isPlaying => playing && (loop || clip is null || Time.now - startedAt < clip.length);
+        /// From Play() until Stop().
+        public bool isPlaying => playing;
 
-        public void Play()
-        {
-            playing = true;
-            startedAt = Time.now;
-        }
+        public void Play() => playing = true;
 
         public void Stop() => playing = false;
-
-        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     public sealed class ParticleSystem : Component
@@ -145,7 +132,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
     }
 
@@ -153,8 +139,7 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public Color color { get; set; } = Color.white;
+        public Color color { get; set; } = new Color(1, 1, 1, 1);
     }
 
     public class Collider2D : Behaviour
@@ -162,7 +147,7 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
 
-        internal virtual Vector2 BoxSize => Vector2.one;
+        internal virtual Vector2 BoxSize => new Vector2(1, 1);
 
         /// Centre (x, y) and size (width, height) of the box in world units.
         internal Rect WorldBox()
@@ -176,7 +161,7 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1, 1);
 
         internal override Vector2 BoxSize => size;
     }

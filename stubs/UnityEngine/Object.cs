@@ -22,8 +22,6 @@ namespace UnityEngine
             set { if (this is Component c) { if (!(c.go is null)) c.go.objName = value; } else objName = value; }
         }
 
-        public int GetInstanceID() => instanceId;
-
         static bool IsNull(Object o) => o is null || o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -66,8 +64,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) => Clone(original, parent);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
         static Object Clone(Object original, Transform parent)
         {
@@ -140,7 +136,7 @@ namespace UnityEngine
 
         static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
-        /// Copies what Unity would serialise: public and [SerializeField] fields of scripts, every field of the
+        /// Copies what Unity would serialise: public fields of scripts, every field of the
         /// engine's own components; references into the copied hierarchy point at the copies; events stay empty.
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
@@ -149,7 +145,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
-                    if (!(f.IsPublic || t.Assembly == engineAssembly || f.IsDefined(typeof(SerializeField), true))) continue;
+                    if (!(f.IsPublic || t.Assembly == engineAssembly)) continue;
                     if (TryCopy(f.GetValue(from), map, out object v)) f.SetValue(to, v);
                 }
             }
@@ -192,9 +188,6 @@ namespace UnityEngine
             return t.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable);
         }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }

@@ -18,17 +18,7 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        internal Texture2D() { }
-    }
+    public class Texture2D : Object { }
 
     public class Sprite : Object
     {
@@ -149,7 +139,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
             try
             {
@@ -161,7 +150,6 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; }
         public string error { get; }
         public bool isDone => true;
         public float progress => 1f;

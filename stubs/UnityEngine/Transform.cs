@@ -173,12 +173,6 @@ namespace UnityEngine
             set { eulerAngles = value.eulerAngles; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return Quaternion.Euler(localEuler); }
-            set { localEuler = value.eulerAngles; }
-        }
-
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 
         public void Translate(Vector3 translation, Space relativeTo)
@@ -186,14 +180,10 @@ namespace UnityEngine
             position += relativeTo == Space.World ? translation : rotation * translation;
         }
 
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-
         public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
 
         /// Adds the angles (degrees) to the rotation.
         public void Rotate(Vector3 eulers) => localEuler += eulers;
-
-        public void Rotate(Vector3 eulers, Space relativeTo) => localEuler += eulers;
     }
 
     public sealed class RectTransform : Transform

@@ -18,8 +18,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {
@@ -32,8 +30,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke(T0 arg0)
         {
@@ -87,8 +83,7 @@ namespace UnityEngine.UI
 
     public abstract class Graphic : UIBehaviour
     {
-        public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
+        public Color color { get; set; } = new Color(1, 1, 1, 1);
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -98,7 +93,6 @@ namespace UnityEngine.UI
     {
         public string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
-        public Font font { get; set; }
 
         /// About half the font size per character of the longest line.
         public float preferredWidth
@@ -136,7 +130,6 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public bool vertical { get; set; } = true;
-        public bool horizontal { get; set; } = true;
     }
 
     public class ContentSizeFitter : UIBehaviour
@@ -149,10 +142,7 @@ namespace UnityEngine.UI
 
     public class RectOffset
     {
-        public int left { get; set; }
-        public int right { get; set; }
         public int top { get; set; }
-        public int bottom { get; set; }
     }
 
     public class GridLayoutGroup : UIBehaviour
@@ -160,28 +150,36 @@ namespace UnityEngine.UI
         public RectOffset padding { get; set; } = new RectOffset();
     }
 
-    public class Outline : UIBehaviour
-    {
-        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-    }
+    public class Outline : UIBehaviour { }
 
+    /// Sizes from what the objects hold: a Text's text; children stacked top to bottom (width: the widest,
+    /// height: the sum of their rects); otherwise the rect's own size.
     public static class LayoutUtility
     {
-        /// A Text's preferred size, otherwise the rect's own size.
         public static float GetPreferredSize(RectTransform rect, int axis)
         {
             if (rect is null) return 0;
-            Text t = rect.gameObject.GetComponents<Text>().Length > 0 ? rect.gameObject.GetComponents<Text>()[0] : null;
-            if (!(t is null)) return axis == 0 ? t.preferredWidth : t.preferredHeight;
-            return axis == 0 ? rect.sizeDelta.x : rect.sizeDelta.y;
+            Text[] t = rect.gameObject.GetComponents<Text>();
+            if (t.Length > 0) return axis == 0 ? t[0].preferredWidth : t[0].preferredHeight;
+            float sum = 0, widest = 0;
+            bool any = false;
+            foreach (Transform k in rect)
+            {
+                if (!k.gameObject.activeSelf) continue;
+                Vector2 size = k is RectTransform r ? r.sizeDelta : new Vector2(0, 0);
+                any = true;
+                sum += size.y * k.localScale.y;
+                widest = Math.Max(widest, size.x * k.localScale.x);
+            }
+            if (!any) return axis == 0 ? rect.sizeDelta.x : rect.sizeDelta.y;
+            return axis == 0 ? widest : sum;
         }
 
-        /// A Text has no minimum; otherwise the rect's own size.
+        /// A Text has no minimum; otherwise as the preferred size.
         public static float GetMinSize(RectTransform rect, int axis)
         {
-            if (rect is null) return 0;
-            if (rect.gameObject.GetComponents<Text>().Length > 0) return 0;
-            return axis == 0 ? rect.sizeDelta.x : rect.sizeDelta.y;
+            if (rect is null || rect.gameObject.GetComponents<Text>().Length > 0) return 0;
+            return GetPreferredSize(rect, axis);
         }
     }
 
