@@ -29,6 +29,7 @@ public static class Program
   text <path>               print a text, or all texts under a path
   scene                     print the active scene
   tree [path]               list the shown objects under a path
+  map                       draw the maze (@ hero, G goal, # wall, o point, * star, $ coin)
   help                      this list
   quit                      leave";
 
@@ -164,6 +165,9 @@ public static class Program
                 break;
             case "tree":
                 PrintTree(rest);
+                break;
+            case "map":
+                PrintMap();
                 break;
             case "help":
                 Console.WriteLine(usage);
@@ -373,10 +377,151 @@ public static class Program
         Console.WriteLine(line);
         if (_depth < _maxDepth)
         {
+            //同名物体多于 3 个时合成一行
+            Dictionary<string, int> counts = new Dictionary<string, int>();
             foreach (GameObject child in shown)
             {
+                int n;
+                counts.TryGetValue(child.name, out n);
+                counts[child.name] = n + 1;
+            }
+            HashSet<string> printed = new HashSet<string>();
+            foreach (GameObject child in shown)
+            {
+                if (counts[child.name] > 3)
+                {
+                    if (printed.Add(child.name))
+                    {
+                        Console.WriteLine(new string(' ', (_depth + 1) * 2) + child.name + Describe(child) + " x" + counts[child.name]);
+                    }
+                    continue;
+                }
                 PrintTree(child, _depth + 1, _maxDepth);
             }
+        }
+    }
+
+    /// <summary>
+    /// 画出地图 (游戏画面的文字版): 地图数组, 再叠上拾取物和主角
+    /// </summary>
+    static void PrintMap()
+    {
+        int[][] mapArray = Singleton<BaseConfigs>.GetInstance().mapArray;
+        if (mapArray == null || mapArray.Length == 0)
+        {
+            Console.WriteLine("no map");
+            return;
+        }
+        float yChange = Singleton<BaseConfigs>.GetInstance().y_change_num;
+        char[][] cells = new char[mapArray.Length][];
+        int top = int.MaxValue, bottom = -1, left = int.MaxValue, right = -1;
+        for (int i = 0; i < mapArray.Length; i++)
+        {
+            cells[i] = new char[mapArray[i].Length];
+            for (int j = 0; j < mapArray[i].Length; j++)
+            {
+                cells[i][j] = Cell(mapArray[i][j]);
+                if (mapArray[i][j] != 5001)
+                {
+                    top = Math.Min(top, i);
+                    bottom = Math.Max(bottom, i);
+                    left = Math.Min(left, j);
+                    right = Math.Max(right, j);
+                }
+            }
+        }
+        foreach (GameObject root in Scenes.Roots())
+        {
+            foreach (GameObject gObj in Scenes.Under(root))
+            {
+                char mark = gObj.name == "4001(Clone)" ? 'o' : gObj.name == "4002(Clone)" ? '*' : gObj.name == "4003(Clone)" ? '$' : ' ';
+                if (mark != ' ' && gObj.activeInHierarchy)
+                {
+                    Put(cells, gObj.transform.position, yChange, mark);
+                }
+            }
+        }
+        GameObject player = Singleton<BaseConfigs>.GetInstance().player_gameObject;
+        if (player != null && player.activeInHierarchy && SceneManager.GetActiveScene().name == "GameScene")
+        {
+            Put(cells, player.transform.position, yChange, '@');
+        }
+        if (bottom < 0)
+        {
+            top = 0;
+            left = 0;
+            bottom = mapArray.Length - 1;
+            right = mapArray[0].Length - 1;
+        }
+        for (int i = Math.Max(0, top - 1); i <= Math.Min(mapArray.Length - 1, bottom + 1); i++)
+        {
+            int last = Math.Min(cells[i].Length - 1, right + 1);
+            int first = Math.Max(0, left - 1);
+            Console.WriteLine(new string(cells[i], first, Math.Max(0, last - first + 1)));
+        }
+        Console.WriteLine("@ hero  G goal  # wall  . free  o point  * star  $ coin  > speed  / bounce  T teleport  = moving wall  E electric wall  X spike wall  C cannon  M monster  B box  F follower  ? other");
+    }
+
+    static void Put(char[][] _cells, Vector3 _pos, float _yChange, char _mark)
+    {
+        int i = (int)Math.Round(_yChange - _pos.y);
+        int j = (int)Math.Round(_pos.x);
+        if (i >= 0 && i < _cells.Length && j >= 0 && j < _cells[i].Length)
+        {
+            _cells[i][j] = _mark;
+        }
+    }
+
+    static char Cell(int _code)
+    {
+        if (_code >= 53010101 && _code <= 53010120)
+        {
+            return 'T';
+        }
+        switch (_code)
+        {
+            case 5001:
+                return '#';
+            case 5000:
+            case 1000:
+                return '.';
+            case 99999:
+                return 'G';
+            case 5012:
+                return '>';
+            case 5015:
+            case 5016:
+            case 5017:
+            case 5018:
+                return '/';
+            case 5023:
+            case 5024:
+                return '=';
+            case 500201:
+            case 500202:
+            case 500203:
+            case 500204:
+                return 'E';
+            case 5003:
+            case 5004:
+            case 5005:
+            case 5006:
+            case 5007:
+                return 'X';
+            case 5008:
+            case 5009:
+            case 5010:
+            case 5011:
+                return 'C';
+            case 5013:
+            case 5014:
+                return 'M';
+            case 5019:
+                return 'B';
+            case 5020:
+                return 'F';
+            default:
+                return '?';
         }
     }
 

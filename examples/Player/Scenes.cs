@@ -56,6 +56,7 @@ public static class Scenes
         lastPressFrame = -1000;
         Why = "";
         SetUpPrefabs();
+        SceneManager.sceneLoaded -= OnSceneLoaded;
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
@@ -94,6 +95,9 @@ public static class Scenes
         {
             Trigger(Prefab("Prefab/SceneObj/" + _name), 0.6f);
         }
+
+        //齿轮: 上下浮动
+        Prefab("Prefab/SceneObj/4001").AddComponent<Prop_ciLun>();
 
         //音效: AudioSource 和 SoundCtrl
         foreach (string _name in soundNames)

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class UIManage : MonoBehaviour
 {
     /// <summary>
-    /// 缩放动画(iTween),结束后向目标物体发送回调方法
+    /// 显示并缩放动画(iTween),结束后向目标物体发送回调方法
     /// </summary>
     /// <param name="_obj">缩放物体</param>
     /// <param name="_from">起始大小</param>
@@ -18,6 +18,7 @@ public class UIManage : MonoBehaviour
     /// <param name="_target">回调物体</param>
     public void UIScaleToAnimation(GameObject _obj, Vector3 _from, Vector3 _to, float _time, string _callBack = "", GameObject _target = null)
     {
+        _obj.SetActive(true);
         _obj.transform.localScale = _from;
 
         Hashtable args = new Hashtable();

@@ -28,8 +28,15 @@ namespace UnityEngine
 
     public static class GUI
     {
-        /// Nothing is drawn.
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        /// Nothing is drawn; the last label's text and style are kept for hosts and tests.
+        public static string lastText { get; private set; }
+        public static GUIStyle lastStyle { get; private set; }
+
+        public static void Label(Rect position, string text, GUIStyle style)
+        {
+            lastText = text;
+            lastStyle = style;
+        }
     }
 
     public static class Handheld

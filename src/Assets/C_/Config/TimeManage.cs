@@ -85,7 +85,7 @@ public class TimeManage : MonoSingleton<TimeManage>
         {
             if (lastEnergyTime / m_adsEnergySecond >= 1)
             {
-                if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number + lastEnergyTime / m_adsEnergySecond <= Singleton<ReadXml>.GetInstance().m_powerUpsShop[2001].max_number)
+                if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number + lastEnergyTime / m_adsEnergySecond < Singleton<ReadXml>.GetInstance().m_powerUpsShop[2001].max_number)
                 {
                     Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number += lastEnergyTime / m_adsEnergySecond;
                     Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
