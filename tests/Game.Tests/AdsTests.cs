@@ -83,27 +83,8 @@ public class AdsTests : PlayerStepsTest
 /// <summary>
 /// Player steps shared by the ads, purchase, save, time and sound tests.
 /// </summary>
-public abstract class PlayerStepsTest : GameTest
+public abstract class PlayerStepsTest : LevelTest
 {
-    /// <summary>Into MainScene as a returning player (past the first-run guide, which locks the shop and gift buttons).</summary>
-    protected static void ToMainReturning()
-    {
-        StartGame();
-        Save.playerConfigsData.isNew = 1;
-        Click("Canvas/Btn_start");
-        Until(() => Scene == "MainScene" && Shown("Canvas/LevelModelPanel"), 5, "MainScene");
-        Seconds(1);
-    }
-
-    /// <summary>A fresh load of the save files, as the next start of the game reads them.</summary>
-    protected static LoadSaveXML FreshLoad()
-    {
-        LoadSaveXML load = new LoadSaveXML();
-        load.LoadAllXMLData();
-        Assert.True(load.isLoaded);
-        return load;
-    }
-
     /// <summary>From the loading screen into the level select with the LevelStartPanel of a level shown.</summary>
     protected static void OpenLevelStart(int level)
     {
@@ -112,47 +93,18 @@ public abstract class PlayerStepsTest : GameTest
         Seconds(0.5f);
     }
 
-    /// <summary>Waits for the GameScene and closes the new-player tip.</summary>
-    protected static void InGame()
-    {
-        Until(() => Scene == "GameScene" && Find("Canvas") != null, 5, "GameScene");
-        Seconds(0.5f);
-        if (Shown("Canvas/NewPlayerPanel"))
-        {
-            Scenes.Tap();
-            Seconds(0.5f);
-        }
-    }
-
     /// <summary>Right, down, left on level 1: "You Win".</summary>
     protected static void WinLevel1()
     {
-        Scenes.Swipe("right"); Seconds(1);
-        Scenes.Swipe("down"); Seconds(1);
-        Scenes.Swipe("left"); Seconds(1);
+        Route("right,down,left");
         Until(() => Shown("Canvas/EndPanel/BG_success"), 3, "You Win");
     }
 
     /// <summary>Level 2: right, up into the electric wall; the revive view given up -> "You Lose".</summary>
     protected static void LoseLevel2()
     {
-        Scenes.Swipe("right"); Seconds(1);
-        Scenes.Swipe("up");
-        ClickWhenReady("Canvas/EndPanel/BG_fuHuo/Btn_exitFuHuo");
+        DieOnLevel2();
+        ClickWhenReady(Revive + "Btn_exitFuHuo");
         Seconds(0.5f);
-    }
-
-    /// <summary>Clicks a button as soon as it can be clicked.</summary>
-    protected static void ClickWhenReady(string path, float seconds = 5)
-    {
-        for (int i = 0; i < seconds * 60; i++)
-        {
-            if (Scenes.Click(path))
-            {
-                return;
-            }
-            Frames(1);
-        }
-        Assert.Fail(Scenes.Why);
     }
 }

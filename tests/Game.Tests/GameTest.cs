@@ -102,6 +102,53 @@ public abstract class GameTest : IDisposable
         Until(() => Shown("Canvas/Btn_start"), 5, "START");
     }
 
+    /// <summary>Into MainScene as a returning player (past the first-run guide); the set-up runs on the loaded saves before START.</summary>
+    protected static void Menu(Action setUp = null)
+    {
+        StartGame();
+        Save.playerConfigsData.isNew = 1;
+        setUp?.Invoke();
+        Click("Canvas/Btn_start");
+        Until(() => Scene == "MainScene" && Shown("Canvas/LevelModelPanel"), 5, "MainScene");
+        Seconds(1);
+    }
+
+    /// <summary>A fresh load of the save files, as the next start of the game reads them.</summary>
+    protected static LoadSaveXML Saved()
+    {
+        LoadSaveXML load = new LoadSaveXML();
+        load.LoadAllXMLData();
+        Assert.True(load.isLoaded);
+        return load;
+    }
+
+    /// <summary>Rewarded videos shown so far, both networks.</summary>
+    protected static int Videos => GoogleMobileAds.Api.RewardBasedVideoAd.shownCount + AudienceNetwork.RewardedVideoAd.shownCount;
+
+    /// <summary>Swipes the comma-separated directions, a second apart.</summary>
+    protected static void Route(string route)
+    {
+        foreach (string dir in route.Split(','))
+        {
+            Scenes.Swipe(dir);
+            Seconds(1);
+        }
+    }
+
+    /// <summary>Clicks a button as soon as it can be clicked.</summary>
+    protected static void ClickWhenReady(string path, float seconds = 5)
+    {
+        for (int i = 0; i < seconds * 60; i++)
+        {
+            if (Scenes.Click(path))
+            {
+                return;
+            }
+            Frames(1);
+        }
+        Assert.Fail(Scenes.Why);
+    }
+
     /// <summary>From the loading screen into MainScene.</summary>
     protected static void ToMain(int newLevel = 1)
     {
@@ -126,6 +173,12 @@ public abstract class GameTest : IDisposable
         Click(LevelContent + level);
         Seconds(0.5f);
         Click(LevelStart + "Btn_startGame");
+        InGame();
+    }
+
+    /// <summary>Waits for the GameScene and closes the new-player tip.</summary>
+    protected static void InGame()
+    {
         Until(() => Scene == "GameScene" && Find("Canvas") != null, 5, "GameScene");
         Seconds(0.5f);
         if (Shown("Canvas/NewPlayerPanel"))

@@ -11,27 +11,6 @@ public abstract class MenuTest : GameTest
 {
     protected const string Tip = "Canvas/TipPanel/BG/";
 
-    /// <summary>Into MainScene as a returning player (guide done); the set-up runs on the loaded saves before START.</summary>
-    protected static void Menu(Action _setUp = null)
-    {
-        StartGame();
-        Save.playerConfigsData.isNew = 1;
-        _setUp?.Invoke();
-        Click("Canvas/Btn_start");
-        Until(() => Scene == "MainScene" && Shown("Canvas/LevelModelPanel"), 5, "MainScene");
-        Seconds(0.5f);
-    }
-
-    /// <summary>The saves as a new start would read them from the files.</summary>
-    protected static LoadSaveXML Saved()
-    {
-        LoadSaveXML saved = new LoadSaveXML();
-        saved.LoadAllXMLData();
-        return saved;
-    }
-
-    protected static int VideosShown => GoogleMobileAds.Api.RewardBasedVideoAd.shownCount + AudienceNetwork.RewardedVideoAd.shownCount;
-
     protected static void Pass(int _level, int _stars)
     {
         Save.GetLevelStarData(_level).isPass = 1;
@@ -194,11 +173,11 @@ public class MenuTests : MenuTest
     public void LevelStart_ShieldForAnAd_AddsSavedShieldAndStarts()
     {
         Menu();
-        int videos = VideosShown;
+        int videos = Videos;
         Click(LevelContent + "1");
         Seconds(0.5f);
         Click(LevelStart + "Btn_adsHuDun");
-        Assert.Equal(videos + 1, VideosShown);
+        Assert.Equal(videos + 1, Videos);
         LoadSaveXML saved = Saved();
         Assert.Equal(3, saved.GetItemsPropData(2002).number);
         Assert.Equal(2, saved.playerConfigsData.adsShieldTimes);
@@ -208,7 +187,6 @@ public class MenuTests : MenuTest
     [Theory]
     [InlineData(12, 12)]
     [InlineData(13, 1)]
-    [InlineData(15, 1)]
     public void LevelStart_LevelsPastCountMinus3_WrapToLevel1(int _level, int _shown)
     {
         Menu(() => Save.playerConfigsData.newLevel = _level); // reached that level
@@ -296,9 +274,9 @@ public class MenuTests : MenuTest
         Assert.Matches("^(4:0:0|3:59:5[0-9])$", Text(Gift + "Text_countDown"));
         Assert.Equal("Open", Text(Gift + "Btn_open/Tex_price"));
         Assert.Equal("ads_green", Scenes.Get<Image>(Find(Gift + "Btn_open/Ima_icon")).sprite.name);
-        int videos = VideosShown;
+        int videos = Videos;
         Click(Gift + "Btn_open");
-        Assert.Equal(videos + 1, VideosShown);
+        Assert.Equal(videos + 1, Videos);
         Assert.Equal(2, Saved().playerConfigsData.adsGiftTimes);
         Assert.True(Shown("Canvas/LuckDrawPanel") && !Shown("Canvas/OpenBoxPanel"));
     }

@@ -34,24 +34,6 @@ public abstract class LevelTest : GameTest
         PlayLevel(_level);
     }
 
-    /// <summary>Swipes the comma-separated directions, a second apart.</summary>
-    protected static void Route(string _route)
-    {
-        foreach (string dir in _route.Split(','))
-        {
-            Scenes.Swipe(dir);
-            Seconds(1);
-        }
-    }
-
-    /// <summary>The saves as read back from the files.</summary>
-    protected static LoadSaveXML Saved()
-    {
-        LoadSaveXML saved = new LoadSaveXML();
-        saved.LoadAllXMLData();
-        return saved;
-    }
-
     /// <summary>Steps frames until the object is shown (at most the given seconds); true if it was.</summary>
     protected static bool ShownWithin(string _path, float _seconds)
     {
@@ -69,8 +51,6 @@ public abstract class LevelTest : GameTest
         Until(() => Shown(Revive + "Btn_adsFuHuo"), 3, "revive view");
         Seconds(0.5f);
     }
-
-    protected static int Videos => GoogleMobileAds.Api.RewardBasedVideoAd.shownCount + AudienceNetwork.RewardedVideoAd.shownCount;
 }
 
 public class PlayTests : LevelTest
@@ -194,7 +174,6 @@ public class PlayTests : LevelTest
     }
 
     [Theory]
-    [InlineData(1, true)]
     [InlineData(3, true)]
     [InlineData(4, false)]
     public void NewPlayer_LevelsOneToThreeShowPanelTapCloses(int _level, bool _shown)

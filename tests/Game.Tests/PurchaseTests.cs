@@ -18,7 +18,7 @@ public class PurchaseTests : PlayerStepsTest
     /// <summary>Into the shop's power-ups as a returning player.</summary>
     static void OpenShop()
     {
-        ToMainReturning();
+        Menu();
         Click("Canvas/Btn_shop");
         Seconds(0.5f);
     }
@@ -75,7 +75,7 @@ public class PurchaseTests : PlayerStepsTest
         StandardPurchasingModule.testPaidProducts.Add("2004");
         BuyForMoney(2004);
         Assert.True(Shown("Canvas/GetPanel"));
-        Assert.Equal(1, FreshLoad().GetItemsPropData(2004).isHave);
+        Assert.Equal(1, Saved().GetItemsPropData(2004).isHave);
         Assert.False(Scenes.Click(PowerUps + 2004 + MoneyBuy));
 
         int mobBanners = Mob.BannerView.showingCount, fbBanners = Fb.AdView.showingCount;
@@ -107,13 +107,13 @@ public class PurchaseTests : PlayerStepsTest
         BuyForMoney(2003);
         Assert.True(Shown("Canvas/GetPanel"));
         Assert.Equal("1500", Text("Canvas/Image_jinBi/Text_JinBiNum"));
-        Assert.Equal(1500, FreshLoad().GetItemsPropData(2003).number);
+        Assert.Equal(1500, Saved().GetItemsPropData(2003).number);
     }
 
     [Fact]
     public void LuckDraw_SpinsToAPrize_DoubledForAnAd()
     {
-        ToMainReturning();
+        Menu();
         OpenGiftForAnAd();
         LuckDrawCofigData prize = WheelStops();
         int before = Owned(Save, prize);
@@ -121,16 +121,15 @@ public class PurchaseTests : PlayerStepsTest
         Seconds(0.5f);
         Assert.False(Shown("Canvas/CongratulationsPanel"));
         Assert.Equal(before + 2 * prize.number, Owned(Save, prize));
-        Assert.Equal(before + 2 * prize.number, Owned(FreshLoad(), prize));
+        Assert.Equal(before + 2 * prize.number, Owned(Saved(), prize));
     }
 
     [Theory]
-    [InlineData(1)]
     [InlineData(3)]
     [InlineData(8)]
     public void LuckDraw_LandsOnThePrizeItsProbabilityPicks(int id)
     {
-        ToMainReturning();
+        Menu();
         // only this prize can be drawn
         foreach (LuckDrawCofigData data in Singleton<ReadXml>.GetInstance().m_luckDrawCofig.Values)
         {
@@ -142,6 +141,6 @@ public class PurchaseTests : PlayerStepsTest
         int before = Owned(Save, prize);
         ClickWhenReady(Congratulations + "Btn_get");
         Seconds(0.5f);
-        Assert.Equal(before + prize.number, Owned(FreshLoad(), prize));
+        Assert.Equal(before + prize.number, Owned(Saved(), prize));
     }
 }

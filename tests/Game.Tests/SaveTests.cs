@@ -22,7 +22,7 @@ public class SaveTests : PlayerStepsTest
         }
         Assert.Equal("X3", Text("Canvas/Image_power/power/Text_power_num"));
         Assert.Equal("500", Text("Canvas/Image_jinBi/Text_JinBiNum"));
-        LoadSaveXML saved = FreshLoad();
+        LoadSaveXML saved = Saved();
         Assert.Equal(new[] { 1, 1001, 1, 1, 1 }, new[] { saved.playerConfigsData.level, saved.playerConfigsData.role, saved.playerConfigsData.newLevel, saved.playerConfigsData.isPlaySound, saved.playerConfigsData.isPlayVibrates });
         Assert.Equal(new[] { 3, 2, 500, 0 }, new[] { 2001, 2002, 2003, 2004 }.Select(id => saved.GetItemsPropData(id).number));
         Assert.Equal(1, saved.GetItemsPropData(2004).isOnceBuy);
@@ -32,7 +32,7 @@ public class SaveTests : PlayerStepsTest
     }
 
     [Fact]
-    public void SaveFiles_WrittenEncrypted_ReadBackByAFreshLoad()
+    public void SaveFiles_WrittenEncrypted_ReadBackByASaved()
     {
         PlayLevel(1);
         WinLevel1();
@@ -43,7 +43,7 @@ public class SaveTests : PlayerStepsTest
             Assert.DoesNotContain("<", text);
             Assert.Contains("<Gen>", Save.Decrypt(text));
         }
-        Assert.Equal(new[] { 2, 3, 526 }, Progress(FreshLoad()));
+        Assert.Equal(new[] { 2, 3, 526 }, Progress(Saved()));
     }
 
     [Theory]
@@ -56,7 +56,7 @@ public class SaveTests : PlayerStepsTest
         WinLevel1();
         Seconds(1);
         File.Delete(Path.Combine(dataPath, file));
-        Assert.Equal(new[] { newLevel, stars, coins }, Progress(FreshLoad()));
+        Assert.Equal(new[] { newLevel, stars, coins }, Progress(Saved()));
         Assert.DoesNotContain("<", File.ReadAllText(Path.Combine(dataPath, file)));
     }
 }

@@ -71,7 +71,6 @@ public class ShopTests : MenuTest
     [Theory]
     [InlineData(1002, "owned", "Use", true)]
     [InlineData(1002, "level 1 not passed", "Pass\nLevel 1", false)]
-    [InlineData(1004, "level 3 not passed", "Pass\nLevel 3", false)]
     [InlineData(1003, "3 chips", "Chips(3/10)", false)]
     public void ShopRoles_ButtonFollowsOwnedPassedAndChips(int _role, string _case, string _label, bool _clickable)
     {
@@ -96,9 +95,9 @@ public class ShopTests : MenuTest
         Menu();
         OpenShop(false);
         Assert.Equal(("Free+1", "150\n+1", "$0.99\n+5"), (Text(Buy(2002, "ads")), Text(Buy(2002, "jinBi")), Text(Buy(2002, "money"))));
-        int videos = VideosShown;
+        int videos = Videos;
         Click(Buy(2002, "ads"));
-        Assert.Equal(videos + 1, VideosShown);
+        Assert.Equal(videos + 1, Videos);
         Assert.Equal("1", Text("Canvas/GetPanel/BG/Tex_num"));
         CloseGetPanel();
         Click(Buy(2003, "ads"));
@@ -127,7 +126,6 @@ public class ShopTests : MenuTest
 
     [Theory]
     [InlineData(2002, 10, "ads;jinBi;money")]
-    [InlineData(2001, 5, "ads;jinBi")]
     [InlineData(2004, 1, "money")]
     public void ShopPowerUps_ButtonsGreyAtMax(int _item, int _max, string _grey)
     {

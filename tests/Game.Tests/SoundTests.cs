@@ -50,7 +50,7 @@ public class SoundTests : PlayerStepsTest
         Click("Canvas/Btn_pause");
         Seconds(0.5f);
         Assert.True(Scenes.SetToggle("Canvas/PausePanel/BG/Tog_soundEffect", false));
-        Assert.Equal(0, FreshLoad().playerConfigsData.isPlaySound);
+        Assert.Equal(0, Saved().playerConfigsData.isPlaySound);
         GameObject bgm = Pooled("AudioSourceList", "bgm(Clone)").Single();
         Assert.Equal(0f, Source(bgm).volume);
         Click("Canvas/PausePanel/BG/Btn_returnMain");

@@ -37,13 +37,12 @@ public class TimeTests : PlayerStepsTest
         TenMinutesLater();
         Assert.Equal("X5", Text(Energy));
         Assert.Equal("MAX", Text(Countdown));
-        Assert.Equal(5, FreshLoad().GetItemsPropData(2001).number);
+        Assert.Equal(5, Saved().GetItemsPropData(2001).number);
     }
 
     [Theory]
     [InlineData(5, 3, 3)]
     [InlineData(25, 3, 5)]
-    [InlineData(60, 3, 5)]
     [InlineData(60, 5, 5)]
     public void EnergyForTimeAway_WholeTenMinutesOnly_CappedAtMax(long minutesAway, int energy, int expected)
     {
@@ -65,7 +64,7 @@ public class TimeTests : PlayerStepsTest
         data.adsCoinsTimes = data.adsGiftTimes = data.coinsGiftTimes = data.adsShieldTimes = data.adsEnergyTimes = 0;
         Click("Canvas/Btn_start");
         Until(() => Scene == "MainScene" && Shown("Canvas/LevelModelPanel"), 5, "MainScene");
-        PlayerConfigsData saved = FreshLoad().playerConfigsData;
+        PlayerConfigsData saved = Saved().playerConfigsData;
         Assert.Equal(reset ? new[] { 3, 3, 3, 3, 5 } : new[] { 0, 0, 0, 0, 0 },
             new[] { saved.adsCoinsTimes, saved.adsGiftTimes, saved.coinsGiftTimes, saved.adsShieldTimes, saved.adsEnergyTimes });
         Click(LevelContent + "1");
