@@ -18,22 +18,14 @@ namespace AudienceNetwork
 
     public enum AdPosition { TOP, BOTTOM, CUSTOM }
 
-    /// What the three ad kinds share: placement, owner object, load state, disposal.
+    /// What the three ad kinds share: load state, disposal.
     public abstract class AdBase
     {
-        protected readonly string placementId;
-        protected GameObject owner;
         protected bool loaded;
         protected bool disposed;
 
-        protected AdBase(string placementId)
-        {
-            this.placementId = placementId;
-        }
-
         public void Register(GameObject gameObject)
         {
-            owner = gameObject;
         }
 
         public bool IsValid() => loaded && !disposed;
@@ -75,11 +67,9 @@ namespace AudienceNetwork
 
         /// True while this banner is on screen.
         public bool showing;
-        readonly AdSize size;
 
-        public AdView(string placementId, AdSize size) : base(placementId)
+        public AdView(string placementId, AdSize size)
         {
-            this.size = size;
         }
 
         public void LoadAd()
@@ -127,7 +117,7 @@ namespace AudienceNetwork
         public Action interstitialAdActivityDestroyed;
         public Action<string> InterstitialAdDidFailWithError;
 
-        public InterstitialAd(string placementId) : base(placementId)
+        public InterstitialAd(string placementId)
         {
         }
 
@@ -158,7 +148,7 @@ namespace AudienceNetwork
         public Action rewardedVideoAdActivityDestroyed;
         public Action<string> RewardedVideoAdDidFailWithError;
 
-        public RewardedVideoAd(string placementId) : base(placementId)
+        public RewardedVideoAd(string placementId)
         {
         }
 

@@ -6,8 +6,6 @@ namespace Facebook.Unity
 {
     public delegate void InitDelegate();
 
-    public delegate void HideUnityDelegate(bool isUnityShown);
-
     public static class FB
     {
         /// Names of the app events logged, in order.
@@ -16,7 +14,7 @@ namespace Facebook.Unity
         public static bool IsInitialized { get; private set; }
 
         /// Starts at once and calls back.
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
+        public static void Init(InitDelegate onInitComplete)
         {
             IsInitialized = true;
             onInitComplete?.Invoke();
@@ -26,7 +24,7 @@ namespace Facebook.Unity
         {
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        public static void LogAppEvent(string logEvent, float? valueToSum, Dictionary<string, object> parameters)
         {
             loggedEvents.Add(logEvent);
         }

@@ -2,7 +2,6 @@
 // A plain stand-in written for the game's scripts; not the plug-in's code. Nothing is shown: a request
 // fills at once (unless a test sets MobileAds.testNoFill) and showing an ad raises its events in order.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
@@ -10,8 +9,6 @@ namespace GoogleMobileAds.Api
     {
         /// Set by a test: every ad request fails to load.
         public static bool testNoFill;
-
-        static bool pauseOnBackground;
 
         /// Starts the SDK afresh: a new rewarded video instance, with no listeners.
         public static void Initialize(string appId)
@@ -21,7 +18,6 @@ namespace GoogleMobileAds.Api
 
         public static void SetiOSAppPauseOnBackground(bool pause)
         {
-            pauseOnBackground = pause;
         }
 
         internal const string NoFillMessage = "No fill";
@@ -31,47 +27,20 @@ namespace GoogleMobileAds.Api
     {
         public const string TestDeviceSimulator = "SIMULATOR";
 
-        readonly List<string> testDevices;
-        readonly Dictionary<string, string> extras;
-
-        AdRequest(Builder builder)
-        {
-            testDevices = new List<string>(builder.testDevices);
-            extras = new Dictionary<string, string>(builder.extras);
-        }
-
         public class Builder
         {
-            internal readonly List<string> testDevices = new List<string>();
-            internal readonly Dictionary<string, string> extras = new Dictionary<string, string>();
+            public Builder AddTestDevice(string deviceId) => this;
 
-            public Builder AddTestDevice(string deviceId)
-            {
-                testDevices.Add(deviceId);
-                return this;
-            }
+            public Builder AddExtra(string key, string value) => this;
 
-            public Builder AddExtra(string key, string value)
-            {
-                extras[key] = value;
-                return this;
-            }
-
-            public AdRequest Build() => new AdRequest(this);
+            public AdRequest Build() => new AdRequest();
         }
     }
 
     public class AdSize
     {
-        readonly string kind;
-
-        AdSize(string kind)
-        {
-            this.kind = kind;
-        }
-
         /// Full screen width, height chosen by the device.
-        public static readonly AdSize SmartBanner = new AdSize("SmartBanner");
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public enum AdPosition { Top, Bottom }
@@ -100,17 +69,11 @@ namespace GoogleMobileAds.Api
 
         /// True while this banner is on screen.
         public bool showing;
-        readonly string adUnitId;
-        readonly AdSize size;
-        readonly AdPosition position;
         bool loaded;
         bool destroyed;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            this.adUnitId = adUnitId;
-            size = adSize;
-            this.position = position;
         }
 
         /// A banner that fills is shown at once.
@@ -158,13 +121,11 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        readonly string adUnitId;
         bool loaded;
         bool destroyed;
 
         public InterstitialAd(string adUnitId)
         {
-            this.adUnitId = adUnitId;
         }
 
         public void LoadAd(AdRequest request)
@@ -216,16 +177,10 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        string adUnitId;
         bool loaded;
-
-        internal RewardBasedVideoAd()
-        {
-        }
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            this.adUnitId = adUnitId;
             if (MobileAds.testNoFill)
             {
                 loaded = false;

@@ -7,29 +7,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
-    }
+    public enum PurchaseFailureReason { UserCancelled }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { NoProductsAvailable }
 
-    public interface IPurchasingModule
-    {
-    }
-
-    public class StandardPurchasingModule : IPurchasingModule
+    public class StandardPurchasingModule
     {
         /// Product ids a test marks as paid; empty by default. Nothing else makes a purchase pass.
         public static HashSet<string> testPaidProducts = new HashSet<string>();
@@ -38,7 +24,7 @@ namespace UnityEngine.Purchasing
 
         public static StandardPurchasingModule Instance() => instance;
 
-        internal static bool IsPaid(string id) => id != null && testPaidProducts.Contains(id);
+        internal static bool IsPaid(string id) => testPaidProducts.Contains(id);
     }
 
     public class ProductDefinition
@@ -53,41 +39,17 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    public class ProductMetadata
-    {
-        /// The store's price text; there is no store here, so it is empty.
-        public string localizedPriceString { get; private set; } = string.Empty;
-    }
-
     public class Product
     {
         public ProductDefinition definition { get; private set; }
-        public ProductMetadata metadata { get; private set; } = new ProductMetadata();
-        public bool availableToPurchase { get; private set; }
 
         /// Owned: a paid non-consumable.
         public bool hasReceipt => definition.type != ProductType.Consumable && StandardPurchasingModule.IsPaid(definition.id);
 
-        internal Product(ProductDefinition definition, bool availableToPurchase)
+        internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            this.availableToPurchase = availableToPurchase;
         }
-    }
-
-    public class ProductCollection
-    {
-        readonly List<Product> list = new List<Product>();
-
-        internal ProductCollection(IEnumerable<ProductDefinition> definitions)
-        {
-            foreach (ProductDefinition d in definitions) list.Add(new Product(d, true));
-        }
-
-        public Product[] all => list.ToArray();
-
-        /// The product of that id, or null.
-        public Product WithID(string id) => list.Find(p => p.definition.id == id);
     }
 
     public class ConfigurationBuilder
@@ -98,11 +60,10 @@ namespace UnityEngine.Purchasing
         {
         }
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
+        public static ConfigurationBuilder Instance(StandardPurchasingModule module) => new ConfigurationBuilder();
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            definitions.RemoveAll(d => d.id == id);
             definitions.Add(new ProductDefinition(id, type));
             return this;
         }
@@ -128,8 +89,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
     }
 
@@ -148,12 +107,6 @@ namespace UnityEngine.Purchasing
         void RestoreTransactions(Action<bool> callback);
     }
 
-    /// Restores the paid non-consumables (ProcessPurchase for each), then calls back true.
-    public interface IGooglePlayStoreExtensions : IStoreExtension
-    {
-        void RestoreTransactions(Action<bool> callback);
-    }
-
     public static class UnityPurchasing
     {
         /// Sets up the store at once: OnInitialized, or OnInitializeFailed when no product was added.
@@ -164,32 +117,27 @@ namespace UnityEngine.Purchasing
                 listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
                 return;
             }
-            var store = new Store(listener, new ProductCollection(builder.definitions));
+            var store = new Store(listener, builder.definitions);
             listener.OnInitialized(store, store);
         }
     }
 
-    /// The store: controller and both restore extensions.
-    sealed class Store : IStoreController, IExtensionProvider, IAppleExtensions, IGooglePlayStoreExtensions
+    /// The store: controller and the restore extension.
+    sealed class Store : IStoreController, IExtensionProvider, IAppleExtensions
     {
         readonly IStoreListener listener;
+        readonly List<Product> products = new List<Product>();
 
-        public ProductCollection products { get; private set; }
-
-        internal Store(IStoreListener listener, ProductCollection products)
+        internal Store(IStoreListener listener, List<ProductDefinition> definitions)
         {
             this.listener = listener;
-            this.products = products;
+            foreach (ProductDefinition d in definitions) products.Add(new Product(d));
         }
 
-        public void InitiatePurchase(Product product)
+        public void InitiatePurchase(string productId)
         {
-            if (product == null || !product.availableToPurchase)
-            {
-                listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                return;
-            }
-            if (StandardPurchasingModule.IsPaid(product.definition.id))
+            Product product = products.Find(p => p.definition.id == productId);
+            if (StandardPurchasingModule.IsPaid(productId))
             {
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
                 return;
@@ -197,17 +145,11 @@ namespace UnityEngine.Purchasing
             listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
         }
 
-        public void InitiatePurchase(string productId)
-        {
-            Product product = products.WithID(productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable), false);
-            InitiatePurchase(product);
-        }
-
         public T GetExtension<T>() where T : IStoreExtension => this is T t ? t : default(T);
 
         public void RestoreTransactions(Action<bool> callback)
         {
-            foreach (Product p in products.all)
+            foreach (Product p in products)
             {
                 if (p.hasReceipt) listener.ProcessPurchase(new PurchaseEventArgs(p));
             }

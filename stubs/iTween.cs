@@ -12,18 +12,15 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType { linear, easeOutExpo, easeOutQuint }
 
-    /// One entry per running tween: "target" (GameObject), "type" ("move", "scale", "rotate"), "tween" (the component).
-    /// Pause()/Resume() reach the tweens listed here.
+    /// One entry per running tween: "tween" (the component). Pause()/Resume() reach the tweens listed here.
     public static List<Hashtable> tweens = new List<Hashtable>();
 
     enum Kind { Move, Scale, Rotate }
 
     Kind kind;
     bool relative;              // MoveBy / RotateAdd: an amount added; otherwise a value reached
-    bool isLocal;
-    bool hasVector;
     Vector3 vector;
-    float? axisX, axisY, axisZ; // single axes given as "x", "y", "z"
+    float? axisZ;               // a single axis given as "z"
     bool useSpeed;
     float speed;
     float duration = 1f;
@@ -43,7 +40,7 @@ public class iTween : MonoBehaviour
 
     public static void ScaleTo(GameObject target, Hashtable args) => TweenLaunch(target, args, Kind.Scale, false, "scale");
 
-    /// Turns by "amount" (or "x", "y", "z") degrees.
+    /// Turns by "z" degrees.
     public static void RotateAdd(GameObject target, Hashtable args) => TweenLaunch(target, args, Kind.Rotate, true, "amount");
 
     /// Ends every tween on the object at once, without its oncomplete.
@@ -67,29 +64,16 @@ public class iTween : MonoBehaviour
 
     static void TweenLaunch(GameObject target, Hashtable args, Kind kind, bool relative, string key)
     {
-        if (!target || args == null) return;
+        if (!target) return;
         foreach (iTween old in target.GetComponents<iTween>())
         {
             if (!old.done && old.kind == kind) old.TweenHalt();
         }
         iTween t = target.AddComponent<iTween>();
-        if (t == null) return;
         t.kind = kind;
         t.relative = relative;
         // the caller reuses its Hashtable, so every value is read now
-        object v = args[key];
-        if (v is Vector3 vec)
-        {
-            t.hasVector = true;
-            t.vector = vec;
-        }
-        else if (v is Transform tr && tr)
-        {
-            t.hasVector = true;
-            t.vector = kind == Kind.Scale ? tr.localScale : tr.position;
-        }
-        t.axisX = Number(args["x"]);
-        t.axisY = Number(args["y"]);
+        if (args[key] is Vector3 vec) t.vector = vec;
         t.axisZ = Number(args["z"]);
         float? speed = Number(args["speed"]);
         float? time = Number(args["time"]);
@@ -102,54 +86,20 @@ public class iTween : MonoBehaviour
         {
             t.duration = time.Value;
         }
-        object e = args["easetype"];
-        if (e is EaseType et) t.ease = et;
-        else if (e is string es && Enum.TryParse(es, out EaseType parsed)) t.ease = parsed;
-        t.isLocal = args["islocal"] is bool b && b;
+        if (args["easetype"] is EaseType et) t.ease = et;
         t.onComplete = args["oncomplete"] as string;
         t.onCompleteTarget = args["oncompletetarget"] as GameObject;
-        t.entry = new Hashtable { { "target", target }, { "type", kind.ToString().ToLowerInvariant() }, { "tween", t } };
+        t.entry = new Hashtable { { "tween", t } };
         tweens.Add(t.entry);
     }
 
-    static float? Number(object o)
-    {
-        if (o == null) return null;
-        try
-        {
-            return Convert.ToSingle(o);
-        }
-        catch (Exception)
-        {
-            return null;
-        }
-    }
-
-    Vector3 Current()
-    {
-        switch (kind)
-        {
-            case Kind.Move: return isLocal ? transform.localPosition : transform.position;
-            case Kind.Scale: return transform.localScale;
-            default: return Vector3.zero;
-        }
-    }
+    static float? Number(object o) => o == null ? (float?)null : Convert.ToSingle(o);
 
     void TweenBegin()
     {
         started = true;
-        if (relative)
-        {
-            from = Vector3.zero;
-            to = hasVector ? vector : Vector3.zero;
-        }
-        else
-        {
-            from = Current();
-            to = hasVector ? vector : from;
-        }
-        if (axisX.HasValue) to.x = axisX.Value;
-        if (axisY.HasValue) to.y = axisY.Value;
+        from = relative ? Vector3.zero : kind == Kind.Scale ? transform.localScale : transform.position;
+        to = vector;
         if (axisZ.HasValue) to.z = axisZ.Value;
         if (useSpeed)
         {
@@ -169,7 +119,6 @@ public class iTween : MonoBehaviour
                     transform.Translate(value - appliedAmount);
                     appliedAmount = value;
                 }
-                else if (isLocal) transform.localPosition = value;
                 else transform.position = value;
                 break;
             case Kind.Scale:
@@ -194,13 +143,6 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        if (entry == null)
-        {
-            // a copy made by Instantiate carries no tween
-            done = true;
-            Destroy(this);
-            return;
-        }
         if (done || paused) return;
         if (!started) TweenBegin();
         elapsed += Time.deltaTime;
@@ -211,9 +153,7 @@ public class iTween : MonoBehaviour
 
     void TweenEnd()
     {
-        done = true;
-        tweens.Remove(entry);
-        Destroy(this);
+        TweenHalt();
         if (string.IsNullOrEmpty(onComplete)) return;
         GameObject target = ReferenceEquals(onCompleteTarget, null) ? gameObject : onCompleteTarget;
         if (target) target.SendMessage(onComplete);

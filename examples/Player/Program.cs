@@ -24,7 +24,7 @@ public static class Program
   toggle <path> on|off      set a toggle
   swipe up|down|left|right  swipe on the screen
   key W|A|S|D|Escape        press a key
-  tap [x y]                 tap the screen (default: its centre)
+  tap                       tap the screen
   wait <frames> | <sec>s    let the game run, e.g. wait 30 or wait 2s
   text <path>               print a text, or all texts under a path
   scene                     print the active scene
@@ -70,7 +70,7 @@ public static class Program
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
             line = line.Trim();
-            if (line.Length == 0 || line.StartsWith("#"))
+            if (line.Length == 0)
             {
                 continue;
             }
@@ -137,21 +137,7 @@ public static class Program
                 Act(true);
                 break;
             case "tap":
-                string[] xy = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                float x, y;
-                if (xy.Length == 0)
-                {
-                    Scenes.Tap();
-                }
-                else if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
-                {
-                    Scenes.Tap(x, y);
-                }
-                else
-                {
-                    Console.WriteLine("usage: tap [x y]");
-                    break;
-                }
+                Scenes.Tap();
                 Act(true);
                 break;
             case "wait":
@@ -173,7 +159,6 @@ public static class Program
                 Console.WriteLine(usage);
                 break;
             case "quit":
-            case "exit":
                 return false;
             default:
                 Console.WriteLine("unknown command (type help)");

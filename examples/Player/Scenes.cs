@@ -293,7 +293,7 @@ public static class Scenes
     public static GameObject Find(string _path)
     {
         string[] parts = _path.Trim().Trim('/').Split('/');
-        if (parts.Length == 0 || parts[0].Length == 0)
+        if (parts[0].Length == 0)
         {
             return null;
         }
@@ -306,7 +306,7 @@ public static class Scenes
         {
             foreach (GameObject gObj in _level)
             {
-                if (gObj == null || gObj.name != _parts[_index] || gObj.activeInHierarchy != active)
+                if (gObj.name != _parts[_index] || gObj.activeInHierarchy != active)
                 {
                     continue;
                 }
@@ -337,10 +337,7 @@ public static class Scenes
         List<GameObject> list = new List<GameObject>();
         foreach (Transform child in _gObj.transform)
         {
-            if (child != null)
-            {
-                list.Add(child.gameObject);
-            }
+            list.Add(child.gameObject);
         }
         return list;
     }
@@ -488,19 +485,13 @@ public static class Scenes
     }
 
     /// <summary>
-    /// 点击屏幕: 按下一帧, 松开一帧
+    /// 点击屏幕中心: 按下一帧, 松开一帧
     /// </summary>
-    public static void Tap(float _x, float _y)
-    {
-        Vector3 pos = new Vector3(_x, _y, 0);
-        Press(pos);
-        Input.SetMouse(pos, false, false, true);
-        Frames(1);
-    }
-
     public static void Tap()
     {
-        Tap(screenCentre.x, screenCentre.y);
+        Press(screenCentre);
+        Input.SetMouse(screenCentre, false, false, true);
+        Frames(1);
     }
 
     /// <summary>

@@ -159,7 +159,7 @@ public class SdksManager : MonoBehaviour
     private string GetFirstId(AdType _type)
     {
         List<string> ids = AdManager.instance.GetAdsId(_type);
-        if (ids == null || ids.Count == 0)
+        if (ids.Count == 0)
         {
             return null;
         }

@@ -25,7 +25,7 @@ public class UIManage : MonoBehaviour
         args.Add("scale", _to);
         args.Add("time", _time);
         args.Add("easetype", iTween.EaseType.linear);
-        if (!string.IsNullOrEmpty(_callBack) && _target != null)
+        if (!string.IsNullOrEmpty(_callBack))
         {
             args.Add("oncomplete", _callBack);
             args.Add("oncompletetarget", _target);
@@ -44,24 +44,7 @@ public class UIManage : MonoBehaviour
     public void UIIEScaleTo(GameObject _obj, Vector3 _from, Vector3 _to, float _time, System.Action _callBack = null)
     {
         _obj.transform.localScale = _from;
-        StartCoroutine(IEScaleTo(_obj, _from, _to, _time, _callBack));
-    }
-
-    IEnumerator IEScaleTo(GameObject _obj, Vector3 _from, Vector3 _to, float _time, System.Action _callBack)
-    {
-        float t = 0;
-        while (t < _time)
-        {
-            yield return null;
-            t += Time.deltaTime;
-            _obj.transform.localScale = Vector3.Lerp(_from, _to, t / _time);
-        }
-        _obj.transform.localScale = _to;
-
-        if (_callBack != null)
-        {
-            _callBack();
-        }
+        StartCoroutine(IELerpTo(_from, _to, _time, _value => _obj.transform.localScale = _value, _callBack));
     }
 
     /// <summary>
@@ -75,19 +58,22 @@ public class UIManage : MonoBehaviour
     public void UIMoveTo(GameObject _obj, Vector3 _from, Vector3 _to, float _time, System.Action _callBack = null)
     {
         _obj.transform.localPosition = _from;
-        StartCoroutine(IEMoveTo(_obj, _from, _to, _time, _callBack));
+        StartCoroutine(IELerpTo(_from, _to, _time, _value => _obj.transform.localPosition = _value, _callBack));
     }
 
-    IEnumerator IEMoveTo(GameObject _obj, Vector3 _from, Vector3 _to, float _time, System.Action _callBack)
+    /// <summary>
+    /// 每帧插值并设置(缩放或位置),结束后回调
+    /// </summary>
+    IEnumerator IELerpTo(Vector3 _from, Vector3 _to, float _time, System.Action<Vector3> _set, System.Action _callBack)
     {
         float t = 0;
         while (t < _time)
         {
             yield return null;
             t += Time.deltaTime;
-            _obj.transform.localPosition = Vector3.Lerp(_from, _to, t / _time);
+            _set(Vector3.Lerp(_from, _to, t / _time));
         }
-        _obj.transform.localPosition = _to;
+        _set(_to);
 
         if (_callBack != null)
         {
@@ -111,12 +97,7 @@ public class UIManage : MonoBehaviour
         }
         _text.transform.localScale = new Vector3(scale, scale, 1);
 
-        float iconWidth = 0;
-        RectTransform iconRect = _icon.GetComponent<RectTransform>();
-        if (iconRect != null)
-        {
-            iconWidth = iconRect.rect.width * _icon.transform.localScale.x;
-        }
+        float iconWidth = _icon.GetComponent<RectTransform>().rect.width * _icon.transform.localScale.x;
         Vector3 textPos = _text.transform.localPosition;
         _icon.transform.localPosition = new Vector3(textPos.x - width * scale * 0.5f - iconWidth * 0.5f, _icon.transform.localPosition.y, _icon.transform.localPosition.z);
     }

@@ -95,7 +95,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Application.Reset();
-            Handheld.Reset();
+            Handheld.vibrations = 0;
             AndroidJavaObject.calls.Clear();
         }
 
@@ -125,7 +125,7 @@ namespace UnityEngine
 
         static MethodInfo FindMethod(Type type, string name, object[] args)
         {
-            Type argType = args.Length == 0 ? null : (args[0] is null ? typeof(object) : args[0].GetType());
+            Type argType = args.Length == 0 ? null : args[0].GetType();
             var key = (type, name, argType);
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && found is null; t = t.BaseType)
@@ -150,31 +150,26 @@ namespace UnityEngine
             if (ps.Length != args.Length) return false;
             for (int i = 0; i < ps.Length; i++)
             {
-                if (args[i] is null ? ps[i].ParameterType.IsValueType : !ps[i].ParameterType.IsInstanceOfType(args[i])) return false;
+                if (!ps[i].ParameterType.IsInstanceOfType(args[i])) return false;
             }
             return true;
         }
 
         /// Calls a message method by name (private ones too, base classes too); a missing one is skipped.
         /// An exception is logged, as Unity does, and the frame goes on.
-        internal static object Call(Component target, string name, params object[] args)
+        internal static void Call(Component target, string name, params object[] args)
         {
             MethodInfo m = FindMethod(target.GetType(), name, args);
-            if (m is null) return null;
+            if (m is null) return;
             try
             {
-                object r = m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
-                if (r is IEnumerator e && target is MonoBehaviour mb && !mb.destroyed && mb.go.activeInHierarchy) mb.StartCoroutine(e);
-                return r;
+                m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
             }
             catch (TargetInvocationException ex)
             {
                 Debug.LogException(ex.InnerException ?? ex);
-                return null;
             }
         }
-
-        internal static bool HasMethod(Component target, string name) => !(FindMethod(target.GetType(), name, new object[0]) is null);
 
         /// The object's activeInHierarchy changed: Awake/OnEnable or OnDisable down its active subtree.
         internal static void ActiveChanged(GameObject g, bool now)
@@ -217,53 +212,22 @@ namespace UnityEngine
                     c.stack.Pop();
                     continue;
                 }
-                object y = top.Current;
-                c.waitFor = null;
-                c.resumeAt = 0;
-                if (y is WaitForSeconds w)
-                {
-                    c.resumeAt = Time.now + w.seconds;
-                    return;
-                }
-                if (y is IEnumerator inner)
+                if (top.Current is IEnumerator inner)
                 {
                     c.stack.Push(inner);
                     continue;
                 }
-                if (y is Coroutine other)
-                {
-                    if (other.done) continue;
-                    c.waitFor = other;
-                }
+                c.resumeAt = top.Current is WaitForSeconds w ? Time.now + w.seconds : 0;
                 return;
             }
             c.done = true;
-            foreach (Coroutine w in coroutines.ToArray())
-            {
-                if (ReferenceEquals(w.waitFor, c) && !w.done && w.lastFrame < Time.frames) Advance(w);
-            }
         }
 
         static void RunCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray())
             {
-                if (c.done) continue;
-                MonoBehaviour o = c.owner;
-                if (o.destroyed || !o.go.activeInHierarchy)
-                {
-                    c.done = true;
-                    continue;
-                }
-                if (c.lastFrame >= Time.frames) continue;
-                if (!(c.waitFor is null))
-                {
-                    if (!c.waitFor.done) continue;
-                }
-                else if (Time.now + 1e-6 < c.resumeAt)
-                {
-                    continue;
-                }
+                if (c.done || c.lastFrame >= Time.frames || Time.now + 1e-6 < c.resumeAt) continue;
                 Advance(c);
             }
             coroutines.RemoveAll(c => c.done);
@@ -285,13 +249,8 @@ namespace UnityEngine
                     continue;
                 }
                 if (Time.now + 1e-6 < e.due) continue;
-                if (e.repeat) e.due += e.rate > 0 ? e.rate : Time.deltaTime;
+                if (e.repeat) e.due += e.rate;
                 else e.cancelled = true;
-                if (!HasMethod(e.owner, e.method))
-                {
-                    Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-                    continue;
-                }
                 Call(e.owner, e.method);
             }
             invokes.RemoveAll(e => e.cancelled);
@@ -370,10 +329,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb) Farewell(mb);
                 c.destroyed = true;
                 c.go.comps.Remove(c);
-            }
-            else
-            {
-                o.destroyed = true;
             }
         }
 

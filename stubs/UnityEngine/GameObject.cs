@@ -16,8 +16,6 @@ namespace UnityEngine
         /// A prefab asset (outside the scene): never awake, never stepped.
         [NonSerialized] internal bool asset;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, false, false) { }
 
         public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, false, false)
@@ -57,21 +55,10 @@ namespace UnityEngine
             if (was != now && !asset) Engine.ActiveChanged(this, now);
         }
 
-        internal void MarkAsset()
-        {
-            asset = true;
-            foreach (Transform k in tr.kids) k.go.MarkAsset();
-        }
-
-        static bool CanAdd(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t != typeof(Transform);
+        static bool CanAdd(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !typeof(Transform).IsAssignableFrom(t);
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform))
-            {
-                if (!(tr is RectTransform)) tr.BecomeRect();
-                return tr;
-            }
             if (!CanAdd(type) || destroyed) return null;
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
@@ -138,35 +125,22 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren(typeof(T)) is T t ? t : default(T);
 
         /// Calls the method on every MonoBehaviour of this object (private ones too).
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName)
         {
             foreach (Component c in comps.ToArray())
             {
-                if (c is MonoBehaviour && !c.destroyed)
-                {
-                    if (value is null) Engine.Call(c, methodName);
-                    else Engine.Call(c, methodName, value);
-                }
+                if (c is MonoBehaviour && !c.destroyed) Engine.Call(c, methodName);
             }
         }
 
-        /// An active object of that name (or "a/b" path from a root); a blank placeholder root when there is none.
+        /// An active object of that name; a blank placeholder root when there is none.
         public static GameObject Find(string name)
         {
-            string[] parts = name.Trim('/').Split('/');
-            GameObject found = null;
             foreach (GameObject g in Engine.objects)
             {
-                if (g.destroyed || g.asset || !g.activeInHierarchy || g.objName != parts[0]) continue;
-                if (parts.Length > 1 && !(g.tr.parentT is null)) continue;
-                found = g;
-                break;
+                if (!g.destroyed && !g.asset && g.activeInHierarchy && g.objName == name) return g;
             }
-            if (found is null) found = MakePlaceholder(parts[0]);
-            if (parts.Length > 1) found = found.tr.Find(string.Join("/", parts, 1, parts.Length - 1)).go;
-            return found;
+            return MakePlaceholder(name);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)

@@ -6,16 +6,14 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        A = 97,
+        D = 100,
+        S = 115,
+        W = 119,
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -33,7 +31,7 @@ namespace UnityEngine
         static Touch[] touchList = new Touch[0];
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool multiTouchEnabled { get; set; }
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
@@ -72,7 +70,6 @@ namespace UnityEngine
             EndFrame();
             held = false;
             mouse = Vector3.zero;
-            multiTouchEnabled = true;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public GUIStyleState normal { get; } = new GUIStyleState();
         public int fontSize { get; set; }
         public Font font { get; set; }
     }
@@ -39,60 +39,43 @@ namespace UnityEngine
         }
     }
 
+    /// There is no device here: nothing vibrates, the calls are counted.
     public static class Handheld
     {
-        /// How many times Vibrate ran.
-        public static int vibrations { get; private set; }
+        public static int vibrations;
 
         public static void Vibrate() => vibrations++;
-
-        internal static void Reset() => vibrations = 0;
     }
 
-    /// Java calls are remembered ("class.method" or "method"), never made, never thrown.
+    /// There is no Java here: calls are remembered ("method"), never made, never thrown; a static object field is a blank object.
     public class AndroidJavaObject : IDisposable
     {
         public static readonly List<string> calls = new List<string>();
-        internal readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public void Call(string methodName, params object[] args) => calls.Add(methodName);
 
-        public void Call(string methodName, params object[] args) => calls.Add(className + "." + methodName);
-
-        public T Call<T>(string methodName, params object[] args)
-        {
-            calls.Add(className + "." + methodName);
-            return Blank<T>(className + "." + methodName);
-        }
-
-        public T GetStatic<T>(string fieldName)
-        {
-            calls.Add(className + "." + fieldName);
-            return Blank<T>(className + "." + fieldName);
-        }
-
-        static T Blank<T>(string what) => typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject(what) : default(T);
+        public T GetStatic<T>(string fieldName) => typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject() : default(T);
 
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) { }
     }
 
     public sealed class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
 
-        /// The first active enabled camera tagged "MainCamera" or named "Main Camera".
+        /// The first active enabled camera tagged "MainCamera".
         public static Camera main
         {
             get
             {
                 foreach (GameObject g in Engine.objects)
                 {
-                    if (g.destroyed || g.asset || !g.activeInHierarchy || (g.tagName != "MainCamera" && g.objName != "Main Camera")) continue;
+                    if (g.destroyed || g.asset || !g.activeInHierarchy || g.tagName != "MainCamera") continue;
                     foreach (Component c in g.comps)
                     {
                         if (c is Camera cam && !cam.destroyed && cam.enabled) return cam;
@@ -114,8 +97,6 @@ namespace UnityEngine
         public bool isPlaying => playing;
 
         public void Play() => playing = true;
-
-        public void Stop() => playing = false;
     }
 
     public sealed class ParticleSystem : Component
@@ -127,26 +108,18 @@ namespace UnityEngine
         public void Stop() => playing = false;
     }
 
+    /// Nothing is animated.
     public sealed class Animator : Behaviour
     {
-        /// The state last played.
-        public string state { get; private set; }
-
-        public void Play(string stateName) => state = stateName;
-        public void Play(string stateName, int layer) => state = stateName;
-        public void Play(string stateName, int layer, float normalizedTime) => state = stateName;
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
-    public class Renderer : Component
-    {
-        public int sortingOrder { get; set; }
-    }
-
-    public sealed class SpriteRenderer : Renderer
+    public sealed class SpriteRenderer : Component
     {
         public Sprite sprite { get; set; }
+        public int sortingOrder { get; set; }
         public bool flipX { get; set; }
-        public Color color { get; set; } = new Color(1, 1, 1, 1);
+        public Color color { get; set; }
     }
 
     public class Collider2D : Behaviour

@@ -6,21 +6,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal double resumeAt;
         internal int lastFrame;
-        internal Coroutine waitFor;
         internal bool done;
     }
 
@@ -86,11 +83,11 @@ namespace UnityEngine
             }
         }
 
-        /// Runs at once up to its first yield; then on later frames (null: next frame, WaitForSeconds, a nested
-        /// IEnumerator or Coroutine: when it ends). It ends when its object is deactivated or destroyed.
+        /// Runs at once up to its first yield; then on later frames (null: next frame, after WaitForSeconds, or a
+        /// nested IEnumerator run to its end first).
+        /// It ends when its object is deactivated or destroyed.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine is null) return null;
             if (destroyed || go.asset || !go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -43,8 +42,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => instanceId;
 
-        public override string ToString() => name + " (" + GetType().FullName + ")";
-
         /// Destroyed at the end of the current frame (Engine.Step).
         public static void Destroy(Object obj)
         {
@@ -69,13 +66,6 @@ namespace UnityEngine
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.go;
-            if (srcGo is null)
-            {
-                Object copy = (Object)original.MemberwiseClone();
-                copy.instanceId = ++nextId;
-                copy.objName = original.objName + "(Clone)";
-                return copy;
-            }
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CopyTree(srcGo, map);
             root.objName = srcGo.objName + "(Clone)";
@@ -92,12 +82,8 @@ namespace UnityEngine
                     CopyFields(from, (Component)pair.Value, map);
                 }
             }
-            if (!(parent is null))
-            {
-                rt.Attach(parent);
-                if (parent.go.asset) root.MarkAsset();
-            }
-            if (!root.asset && root.activeInHierarchy)
+            if (!(parent is null)) rt.Attach(parent);
+            if (root.activeInHierarchy)
             {
                 Engine.ActiveChanged(root, true);
             }
@@ -137,7 +123,8 @@ namespace UnityEngine
         static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
         /// Copies what Unity would serialise: public fields of scripts, every field of the
-        /// engine's own components; references into the copied hierarchy point at the copies; events stay empty.
+        /// engine's own components (values, objects and lists of them); references into the copied hierarchy
+        /// point at the copies; events stay empty.
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
@@ -160,20 +147,7 @@ namespace UnityEngine
                 if (map.TryGetValue(o, out Object m)) result = m;
                 return true;
             }
-            if (v is UnityEventBase || v is Delegate) return false;
             Type t = v.GetType();
-            if (t.IsArray && t.GetArrayRank() == 1)
-            {
-                var src = (Array)v;
-                var arr = Array.CreateInstance(t.GetElementType(), src.Length);
-                for (int i = 0; i < src.Length; i++)
-                {
-                    if (!TryCopy(src.GetValue(i), map, out object e)) return false;
-                    arr.SetValue(e, i);
-                }
-                result = arr;
-                return true;
-            }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(t);
@@ -185,7 +159,7 @@ namespace UnityEngine
                 result = list;
                 return true;
             }
-            return t.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable);
+            return false;
         }
     }
 
@@ -195,7 +169,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 }

@@ -19,11 +19,7 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Transform parent
-        {
-            get { return parentT; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent => parentT;
 
         public Transform root => parentT is null ? this : parentT.root;
         public int childCount => kids.Count;
@@ -37,7 +33,6 @@ namespace UnityEngine
             {
                 GameObject g = GameObject.MakePlaceholder("Child" + kids.Count);
                 g.tr.Attach(this);
-                if (go.asset) g.MarkAsset();
             }
             return kids[index];
         }
@@ -62,7 +57,6 @@ namespace UnityEngine
                 {
                     GameObject g = GameObject.MakePlaceholder(part);
                     g.tr.Attach(t);
-                    if (t.go.asset) g.MarkAsset();
                     next = g.tr;
                 }
                 t = next;
@@ -91,7 +85,6 @@ namespace UnityEngine
                 Vector3 ps = p is null ? Vector3.one : p.lossyScale;
                 localScl = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             }
-            if (!(p is null) && p.go.asset && !go.asset) go.MarkAsset();
             bool now = go.activeInHierarchy;
             if (was != now && !go.asset) Engine.ActiveChanged(go, now);
         }
@@ -102,17 +95,6 @@ namespace UnityEngine
         {
             parentT = p;
             p.kids.Add(this);
-        }
-
-        /// AddComponent<RectTransform>() on an object with a plain Transform: the Transform is swapped in place.
-        internal void BecomeRect()
-        {
-            var r = new RectTransform { go = go, parentT = parentT, kids = kids, localPos = localPos, localScl = localScl, localEuler = localEuler };
-            if (!(parentT is null)) parentT.kids[parentT.kids.IndexOf(this)] = r;
-            foreach (Transform k in kids) k.parentT = r;
-            go.comps[go.comps.IndexOf(this)] = r;
-            go.tr = r;
-            destroyed = true;
         }
 
         public Vector3 localPosition

@@ -10,10 +10,8 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase { }
-
     /// Listeners are called in the order they were added; an exception reaches the caller.
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
 
@@ -25,7 +23,7 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
@@ -38,17 +36,11 @@ namespace UnityEngine.Events
     }
 }
 
-namespace UnityEngine.EventSystems
-{
-    public class UIBehaviour : MonoBehaviour { }
-}
-
 namespace UnityEngine.UI
 {
     using UnityEngine.Events;
-    using UnityEngine.EventSystems;
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
     }
@@ -57,7 +49,7 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class Toggle : Selectable
@@ -66,7 +58,7 @@ namespace UnityEngine.UI
 
         bool value = true;
 
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
 
         /// Setting a different value raises onValueChanged.
         public bool isOn
@@ -81,15 +73,13 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
-        public Color color { get; set; } = new Color(1, 1, 1, 1);
+        public Color color { get; set; }
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
@@ -104,21 +94,12 @@ namespace UnityEngine.UI
                 return longest * fontSize * 0.5f;
             }
         }
-
-        public float preferredHeight => (text ?? "").Split('\n').Length * fontSize * 1.2f;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        float fill = 1f;
-
         public Sprite sprite { get; set; }
-
-        public float fillAmount
-        {
-            get { return fill; }
-            set { fill = Mathf.Clamp01(value); }
-        }
+        public float fillAmount { get; set; }
 
         /// The rect takes the sprite's size.
         public void SetNativeSize()
@@ -127,17 +108,18 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : MonoBehaviour
     {
-        public bool vertical { get; set; } = true;
+        public bool vertical { get; set; }
     }
 
-    public class ContentSizeFitter : UIBehaviour
+    /// No scene sets a fitter to fit: both axes stay unconstrained.
+    public class ContentSizeFitter : MonoBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, MinSize }
 
-        public FitMode horizontalFit { get; set; }
-        public FitMode verticalFit { get; set; }
+        public FitMode horizontalFit { get; }
+        public FitMode verticalFit { get; }
     }
 
     public class RectOffset
@@ -145,22 +127,19 @@ namespace UnityEngine.UI
         public int top { get; set; }
     }
 
-    public class GridLayoutGroup : UIBehaviour
+    public class GridLayoutGroup : MonoBehaviour
     {
-        public RectOffset padding { get; set; } = new RectOffset();
+        public RectOffset padding { get; } = new RectOffset();
     }
 
-    public class Outline : UIBehaviour { }
+    public class Outline : MonoBehaviour { }
 
-    /// Sizes from what the objects hold: a Text's text; children stacked top to bottom (width: the widest,
-    /// height: the sum of their rects); otherwise the rect's own size.
+    /// Sizes from what the objects hold: children stacked top to bottom (width: the widest, height: the sum
+    /// of their rects); otherwise the rect's own size.
     public static class LayoutUtility
     {
         public static float GetPreferredSize(RectTransform rect, int axis)
         {
-            if (rect is null) return 0;
-            Text[] t = rect.gameObject.GetComponents<Text>();
-            if (t.Length > 0) return axis == 0 ? t[0].preferredWidth : t[0].preferredHeight;
             float sum = 0, widest = 0;
             bool any = false;
             foreach (Transform k in rect)
@@ -175,28 +154,15 @@ namespace UnityEngine.UI
             return axis == 0 ? widest : sum;
         }
 
-        /// A Text has no minimum; otherwise as the preferred size.
-        public static float GetMinSize(RectTransform rect, int axis)
-        {
-            if (rect is null || rect.gameObject.GetComponents<Text>().Length > 0) return 0;
-            return GetPreferredSize(rect, axis);
-        }
+        /// As the preferred size.
+        public static float GetMinSize(RectTransform rect, int axis) => GetPreferredSize(rect, axis);
     }
 
     public static class LayoutRebuilder
     {
-        /// A ContentSizeFitter on the rect sets its size along the fitted axes.
+        /// No fitter is set to fit (see ContentSizeFitter): there is nothing to resize.
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
         {
-            if (layoutRoot is null) return;
-            ContentSizeFitter[] f = layoutRoot.gameObject.GetComponents<ContentSizeFitter>();
-            if (f.Length == 0) return;
-            Vector2 s = layoutRoot.sizeDelta;
-            if (f[0].horizontalFit != ContentSizeFitter.FitMode.Unconstrained)
-                s.x = f[0].horizontalFit == ContentSizeFitter.FitMode.MinSize ? LayoutUtility.GetMinSize(layoutRoot, 0) : LayoutUtility.GetPreferredSize(layoutRoot, 0);
-            if (f[0].verticalFit != ContentSizeFitter.FitMode.Unconstrained)
-                s.y = f[0].verticalFit == ContentSizeFitter.FitMode.MinSize ? LayoutUtility.GetMinSize(layoutRoot, 1) : LayoutUtility.GetPreferredSize(layoutRoot, 1);
-            layoutRoot.sizeDelta = s;
         }
     }
 }
