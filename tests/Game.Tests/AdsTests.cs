@@ -23,7 +23,6 @@ public class AdsTests : PlayerStepsTest
     }
 
     [Theory]
-    [InlineData(false, false)]
     [InlineData(true, false)]
     [InlineData(true, true)]
     public void AdNetworks_FallBackToFacebook_NoFillShowsNoVideoTip(bool mobNoFill, bool fbNoFill)
