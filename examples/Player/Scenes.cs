@@ -400,25 +400,11 @@ public static class Scenes
     /// </summary>
     public static bool Click(string _path)
     {
-        GameObject gObj = Find(_path);
-        if (gObj == null)
-        {
-            return Fail("no object " + _path);
-        }
-        Button button = Get<Button>(gObj);
+        Button button = Usable<Button>(_path, "button");
         if (button == null)
         {
-            return Fail(_path + " is not a button");
+            return false;
         }
-        if (!gObj.activeInHierarchy)
-        {
-            return Fail(_path + " is not shown");
-        }
-        if (!button.enabled || !button.interactable)
-        {
-            return Fail(_path + " is not clickable now");
-        }
-        Why = "";
         button.onClick.Invoke();
         return true;
     }
@@ -428,27 +414,28 @@ public static class Scenes
     /// </summary>
     public static bool SetToggle(string _path, bool _isOn)
     {
-        GameObject gObj = Find(_path);
-        if (gObj == null)
-        {
-            return Fail("no object " + _path);
-        }
-        Toggle toggle = Get<Toggle>(gObj);
+        Toggle toggle = Usable<Toggle>(_path, "toggle");
         if (toggle == null)
         {
-            return Fail(_path + " is not a toggle");
+            return false;
         }
-        if (!gObj.activeInHierarchy)
-        {
-            return Fail(_path + " is not shown");
-        }
-        if (!toggle.enabled || !toggle.interactable)
-        {
-            return Fail(_path + " is not clickable now");
-        }
-        Why = "";
         toggle.isOn = _isOn;
         return true;
+    }
+
+    /// <summary>
+    /// 路径上显示着, 可用且可交互的按钮或开关 (否则 null, 原因在 Why)
+    /// </summary>
+    static T Usable<T>(string _path, string _kind) where T : Selectable
+    {
+        GameObject gObj = Find(_path);
+        T control = gObj == null ? null : Get<T>(gObj);
+        Why = gObj == null ? "no object " + _path
+            : control == null ? _path + " is not a " + _kind
+            : !gObj.activeInHierarchy ? _path + " is not shown"
+            : !control.enabled || !control.interactable ? _path + " is not clickable now"
+            : "";
+        return Why == "" ? control : null;
     }
 
     /// <summary>
