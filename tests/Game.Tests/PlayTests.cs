@@ -129,19 +129,20 @@ public class PlayTests : LevelTest
     [Fact]
     public void Pause_StopsGameSavesTogglesResumesAndGoesToMain()
     {
-        PlayLevel(3);
+        PlayLevel(3, _save => _save.playerConfigsData.isPlayVibrates = 0); // vibration turned off in the options
         Click("Canvas/Btn_pause");
         Assert.Equal("Pause\nLevel - 3", Text("Canvas/PausePanel/BG/Text_title"));
+        Assert.False(Scenes.Get<UnityEngine.UI.Toggle>(Find("Canvas/PausePanel/BG/Tog_screenVibrates")).isOn);
         Vector3 monster = Find("Map/5013(Clone)").transform.position;
         Route("down");
         Seconds(2);
         Assert.Equal(monster, Find("Map/5013(Clone)").transform.position);
         Assert.Equal((6, 6), HeroCell());
         Assert.True(Scenes.SetToggle("Canvas/PausePanel/BG/Tog_soundEffect", false), Scenes.Why);
-        Assert.True(Scenes.SetToggle("Canvas/PausePanel/BG/Tog_screenVibrates", false), Scenes.Why);
+        Assert.True(Scenes.SetToggle("Canvas/PausePanel/BG/Tog_screenVibrates", true), Scenes.Why);
         PlayerConfigsData saved = Saved().playerConfigsData;
-        Assert.Equal((0, 0), (saved.isPlaySound, saved.isPlayVibrates));
-        Click("Canvas/PausePanel/BG/Btn_returnGame");
+        Assert.Equal((0, 1), (saved.isPlaySound, saved.isPlayVibrates));
+        Click("Canvas/PausePanel/BG/Btn_exit");
         Assert.False(Shown("Canvas/PausePanel"));
         Route("down");
         Assert.Equal((10, 6), HeroCell());
@@ -152,25 +153,27 @@ public class PlayTests : LevelTest
     }
 
     [Fact]
-    public void CountDown_ShowsThreeTwoOneThenCallsBack()
+    public void CountDown_ResumeFromPauseShowsThreeTwoOneThenHeroMoves()
     {
-        // Nothing in the game starts the countdown (PausePanelCtrl.ReturnGameCallBack is never called): called as a panel would.
         PlayLevel(1);
-        GameUICtrl ui = Find("Canvas").GetComponent<GameUICtrl>();
-        ui.ShowPanel("CountDownPanel");
-        bool done = false;
-        ui.GetPanel("CountDownPanel").GetComponent<CountDownCtrl>().ShowCountDown(() => done = true);
+        Click("Canvas/Btn_pause");
+        Click("Canvas/PausePanel/BG/Btn_returnGame");
+        Assert.False(Shown("Canvas/PausePanel"));
+        Assert.True(Shown("Canvas/CountDownPanel"));
+        Scenes.Swipe("right");
         List<string> shown = new List<string>();
-        for (int i = 0; i < 4 * 60 && !done; i++)
+        for (int i = 0; i < 4 * 60 && Configs.isPause; i++)
         {
             Frames(1);
             string text = Text("Canvas/CountDownPanel/BG_countDown/Text_countDownNum");
-            if (!done && (shown.Count == 0 || shown[shown.Count - 1] != text)) shown.Add(text);
+            if (Configs.isPause && (shown.Count == 0 || shown[shown.Count - 1] != text)) shown.Add(text);
         }
-        Assert.True(done);
         Assert.Equal(new[] { "3", "2", "1" }, shown.GetRange(0, 3));
+        Assert.Equal((1, 1), HeroCell());
         Seconds(0.5f);
         Assert.False(Shown("Canvas/CountDownPanel"));
+        Route("right");
+        Assert.Equal((1, 5), HeroCell());
     }
 
     [Theory]

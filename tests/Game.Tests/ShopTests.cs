@@ -122,6 +122,11 @@ public class ShopTests : MenuTest
         Seconds(0.5f);
         Assert.False(Shown("Canvas/GetPanel"));
         Assert.Equal((4, 300), (Saved().GetItemsPropData(2002).number, Saved().GetItemsPropData(2003).number));
+
+        Save.GetItemsPropData(2003).number = 100; // coins spent elsewhere, below the shield's 150
+        Click(Buy(2002, "jinBi"));
+        Seconds(0.5f);
+        Assert.Equal(("You don't have\nenough Coins!", 4, 100), (Text(Tip + "Tex_display"), Save.GetItemsPropData(2002).number, Save.GetItemsPropData(2003).number));
     }
 
     [Theory]

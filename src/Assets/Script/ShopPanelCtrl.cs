@@ -464,10 +464,10 @@ public class ShopPanelCtrl : UIManage {
 					Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (_key).number = Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].max_number;
 					BuyPropChange (_key, _buyBtn,"max");
 					MonoSingleton<TimeManage>.GetInstance ().InitEnergyState ();
+				}else{
+					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
+					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
 				}
-			}else{
-				Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-				Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
 			}
 		}else {
 			if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).isOnceBuy == 1) {
@@ -477,10 +477,10 @@ public class ShopPanelCtrl : UIManage {
 						Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2003).number -= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price;
 						Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (_key).number += Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_number;
 						BuyPropChange (_key, _buyBtn,Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_number.ToString());
+					}else{
+						Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
+						Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
 					}
-				}else{
-					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
 				}
 			}
 		}

@@ -29,7 +29,7 @@ public class PausePanelCtrl : UIManage {
         btn_exit = bg.transform.Find("Btn_exit").gameObject.GetComponent<Button>();
         btn_returnGame = bg.transform.Find("Btn_returnGame").gameObject.GetComponent<Button>();
         btn_returnMain = bg.transform.Find("Btn_returnMain").gameObject.GetComponent<Button>();
-        btn_exit.onClick.AddListener(Btn_returnGameClick);
+        btn_exit.onClick.AddListener(Btn_exitClick);
         btn_returnGame.onClick.AddListener(Btn_returnGameClick);
         btn_returnMain.onClick.AddListener(Btn_returnMainClick);
     }
@@ -47,6 +47,7 @@ public class PausePanelCtrl : UIManage {
         else if (LoadSaveXML.GetInstance().playerConfigsData.isPlaySound == 0) {
             tog_soundEffect.isOn = false;
         }
+        tog_screenVibrates.isOn = LoadSaveXML.GetInstance().playerConfigsData.isPlayVibrates == 1;
     }
 
     #region tog
@@ -85,10 +86,7 @@ public class PausePanelCtrl : UIManage {
     #region 返回游戏
     private void Btn_returnGameClick() {
         AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
-        this.gameObject.SetActive(false);
-
-        iTween.Resume();
-        BaseConfigs.GetInstance().isPause = false;
+        ReturnGameCallBack();
     }
 
     private void ReturnGameCallBack() {
