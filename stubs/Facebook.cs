@@ -1,6 +1,7 @@
 // Stands in for the Facebook SDK for Unity (Facebook.Unity): start-up and app-event analytics.
-// A plain stand-in written for the game's scripts; not the SDK's code. Nothing is sent: logged events are kept.
+// A plain stand-in written for the game's scripts; not the SDK's code. Nothing is sent: logged events are kept and printed.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Facebook.Unity
 {
@@ -27,6 +28,7 @@ namespace Facebook.Unity
         public static void LogAppEvent(string logEvent, float? valueToSum, Dictionary<string, object> parameters)
         {
             loggedEvents.Add(logEvent);
+            UnityEngine.Debug.Log("FB event " + logEvent + (parameters == null ? string.Empty : " " + string.Join(" ", parameters.Select(p => p.Key + "=" + p.Value))));
         }
     }
 }

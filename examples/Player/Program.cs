@@ -24,7 +24,7 @@ public static class Program
   toggle <path> on|off      set a toggle
   swipe up|down|left|right  swipe on the screen
   key W|A|S|D|Escape        press a key
-  tap                       tap the screen
+  tap | tap 2               tap the screen, or double-tap it (the shield)
   wait <frames> | <sec>s    let the game run, e.g. wait 30 or wait 2s
   text <path>               print a text, or all texts under a path
   scene                     print the active scene
@@ -36,6 +36,8 @@ public static class Program
     static string lastScene = "";
     static HashSet<GameObject> lastPanels = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
     static Dictionary<Text, string> lastTexts = new Dictionary<Text, string>(ReferenceEqualityComparer.Instance);
+    static string lastLabel = "";
+    static string lastCameraSize = "";
 
     public static int Main(string[] _args)
     {
@@ -137,7 +139,16 @@ public static class Program
                 Act(true);
                 break;
             case "tap":
+                if (rest != string.Empty && rest != "2")
+                {
+                    Console.WriteLine("usage: tap | tap 2");
+                    break;
+                }
                 Scenes.Tap();
+                if (rest == "2")
+                {
+                    Scenes.Tap();
+                }
                 Act(true);
                 break;
             case "wait":
@@ -261,6 +272,25 @@ public static class Program
         }
         lastPanels = panels;
         lastTexts = texts;
+
+        //OnGUI 画的文字 (FPS) 和主摄像机的大小 (放大镜)
+        if (GUI.lastText != null)
+        {
+            Color color = GUI.lastStyle.normal.textColor;
+            string label = Quote(GUI.lastText) + (color == new Color(0, 1, 0) ? " (green)" : color == new Color(1, 0, 0) ? " (red)" : string.Empty);
+            if (label != lastLabel)
+            {
+                Console.WriteLine("  GUI: " + label);
+                lastLabel = label;
+            }
+        }
+        Camera camera = Camera.main;
+        string cameraSize = camera == null ? lastCameraSize : Scenes.Path(camera.gameObject) + ": size " + camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture);
+        if (cameraSize != lastCameraSize)
+        {
+            Console.WriteLine("  " + cameraSize);
+            lastCameraSize = cameraSize;
+        }
     }
 
     static bool IsPanel(GameObject _gObj)
