@@ -90,7 +90,8 @@ public class AdManager : HulaDll.IAdManager
             Debug.Log("FBBanneLoad");
         }
         FBBannerCall(code, mgs);
-        bannerAdsCallback.Invoke(code,mgs);
+        if (bannerAdsCallback != null)
+            bannerAdsCallback.Invoke(code,mgs);
 
     }
     public override void LoadMobInterstitia(string id)
@@ -170,7 +171,7 @@ public class AdManager : HulaDll.IAdManager
     }
     public void FaceBookBannerPosition()
     {
-        facebookAd.setAdViewPosition(AudienceNetwork.AdPosition.BOTTOM);
+        facebookAd.setAdViewPosition(fb_banner_po);
     }
     public void SetMobBannerPosition(BannerPostion po)
     {
@@ -210,12 +211,14 @@ public class AdManager : HulaDll.IAdManager
             Debug.Log("MobBanneLoad");
         }
         MobBannerCall(code, mgs);
-        bannerAdsCallback.Invoke(code ,mgs);
+        if (bannerAdsCallback != null)
+            bannerAdsCallback.Invoke(code ,mgs);
 
     }
     public override void LoadBannerFailed(int code, string mgs)
     {
-        bannerAdsCallback.Invoke(1, mgs);
+        if (bannerAdsCallback != null)
+            bannerAdsCallback.Invoke(1, mgs);
     }
     public override void LoadFBBanner(string id)
     {

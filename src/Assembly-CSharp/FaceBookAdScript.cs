@@ -17,6 +17,7 @@ public class FaceBookAdScript
     private RewardedVideoAd rewardedVideoAd;
 
     private bool isLoaded;
+    private bool isVideoLoaded;
     private bool didClose;
 
     public string InterstitialId;
@@ -213,7 +214,7 @@ public class FaceBookAdScript
         rewardedVideoAd.RewardedVideoAdDidLoad = delegate () {
             Debug.Log("RewardedVideo ad loaded.");
 
-            isLoaded = true;
+            isVideoLoaded = true;
             didClose = false;
             AdManager.instance.FVideoCallBack(0, "loaded");
 
@@ -261,10 +262,10 @@ public class FaceBookAdScript
     {
         if (rewardedVideoAd == null)
             return false;
-        if (isLoaded)
+        if (isVideoLoaded)
         {
             rewardedVideoAd.Show();
-            isLoaded = false;
+            isVideoLoaded = false;
             return true;
         }
         AdManager.instance.FVideoCallBack(1, "not yet");

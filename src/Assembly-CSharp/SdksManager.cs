@@ -89,12 +89,15 @@ public class SdksManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 播放插页,之后加载下一个
+    /// 播放插页,播放不了回调failed;之后加载下一个
     /// </summary>
     /// <param name="_msg"></param>
     public void ShowPage(string _msg = "")
     {
-        AdManager.instance.IsShowInterstitial();
+        if (!AdManager.instance.IsShowInterstitial())
+        {
+            CallBack(pageCallBack, AdState.failed, "No Page");
+        }
         LoadPage();
     }
 
@@ -189,7 +192,8 @@ public class SdksManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 插页返回码: 0加载 -1关闭(播放完成) 1和4失败
+    /// 插页返回码: 0加载 -1关闭(播放完成) 4加载失败 1未准备好
+    /// 1不直接回调: 另一家可能还能播放;播放不了由ShowPage回调failed
     /// </summary>
     /// <param name="_code"></param>
     /// <param name="_msg"></param>
@@ -203,7 +207,6 @@ public class SdksManager : MonoBehaviour
             case -1:
                 CallBack(pageCallBack, AdState.successed, _msg);
                 break;
-            case 1:
             case 4:
                 CallBack(pageCallBack, AdState.failed, _msg);
                 break;

@@ -11,7 +11,7 @@ public class MonoBehaviourBase : MonoBehaviour
     /// <param name="_methodName"></param>
     public void CSharpToJava(string _methodName)
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
         {
             jo.Call(_methodName);

@@ -17,6 +17,7 @@ public class Pool : MonoSingleton<Pool>
             _gObj = (GameObject)list[0];
             list.RemoveAt(0);
             _gObj.SetActive(true);
+            _gObj.transform.SetParent(_parentTras);
             _gObj.transform.position = _pos;
         }
         else

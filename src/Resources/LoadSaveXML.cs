@@ -112,6 +112,8 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         //打开文件    
         string filePath = string.Empty;
         filePath = GetStreamingAssetsPath() + "/" + _xmlName;
+        if (Application.platform != RuntimePlatform.Android)
+            filePath = "file://" + filePath;
 
         WWW ww = new WWW(filePath);
         while (ww.progress < 1) { }

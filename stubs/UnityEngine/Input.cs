@@ -13,7 +13,7 @@ namespace UnityEngine
         W = 119,
     }
 
-    public enum TouchPhase { Began, Moved, Ended }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {

@@ -106,14 +106,14 @@ namespace UnityEngine
         public static ScreenOrientation orientation => ScreenOrientation.Portrait;
     }
 
-    /// Reads a local file at once.
+    /// Reads a local file (a file:// URL) at once; anything else loads nothing, as a URL without its scheme fails in Unity.
     public class WWW
     {
         readonly byte[] data;
 
         public WWW(string url)
         {
-            data = File.ReadAllBytes(url);
+            data = url.StartsWith("file://") ? File.ReadAllBytes(url.Substring("file://".Length)) : new byte[0];
         }
 
         public float progress => 1f;

@@ -50,6 +50,21 @@ public class AdsTests : PlayerStepsTest
     }
 
     [Fact]
+    public void FacebookInterstitial_StillShownAfterItsVideoWasWatchedAndNotRefilled()
+    {
+        Mob.MobileAds.testNoFill = true;
+        int fbPages = Fb.InterstitialAd.shownCount;
+        OpenLevelStart(1);
+        Fb.AdSettings.testNoFill = true;
+        Click(LevelStart + "Btn_adsHuDun");
+        InGame();
+        WinLevel1();
+        ClickWhenReady("Canvas/EndPanel/BG_success/Btn_home");
+        Until(() => Scene == "MainScene", 2, "MainScene");
+        Assert.Equal(fbPages + 1, Fb.InterstitialAd.shownCount);
+    }
+
+    [Fact]
     public void LevelAnalytics_StartSuccessAndFirstPass()
     {
         PlayLevel(1);

@@ -31,6 +31,47 @@ public class HazardTests : LevelTest
         Assert.False(Shown(KaPow));
     }
 
+    [Fact]
+    public void ThornWall_ThornTowardABouncePadIsTakenBack()
+    {
+        PlayMap("0,0,0,0,0,0",
+                "0,0,0,5000,0,0",
+                "0,1000,5000,5016,5005,0",
+                "0,0,0,0,0,0");
+        Route("right");
+        Assert.Equal((1, 3), HeroCell());
+        Seconds(1);
+        Assert.DoesNotContain(Scenes.Children(Find("Map")), g => g.name == "5021(Clone)" && g.activeSelf);
+        Assert.False(Configs.isPlayerDie);
+    }
+
+    [Fact]
+    public void Monster_WalledInOnBothSides_StaysAndTheLevelGoesOn()
+    {
+        PlayMap("0,0,0,0,0",
+                "0,1000,5000,5000,0",
+                "0,0,0,0,0",
+                "0,0,5013,0,0",
+                "0,0,0,0,0");
+        Seconds(3);
+        Route("right");
+        Assert.Equal((1, 3), HeroCell());
+        Assert.Equal((float)11, Find("Map/5013(Clone)").transform.position.x, 3);
+    }
+
+    [Fact]
+    public void GasBoxes_SideBySide_OneShrinkingKeepsTheOther()
+    {
+        PlayMap("0,0,0,0,0,0,0,0",
+                "0,1000,5000,5000,5000,5019,5019,0",
+                "0,0,0,0,0,0,0,0");
+        Obs_bianDa box = Find("Map/5019(Clone)").GetComponent<Obs_bianDa>();
+        Until(() => box.isAttack, 5, "gas grown");
+        Until(() => !box.isAttack, 3, "gas shrunk");
+        Route("right");
+        Assert.Equal((1, 4), HeroCell());
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]

@@ -34,6 +34,12 @@ public abstract class LevelTest : GameTest
         PlayLevel(_level);
     }
 
+    /// <summary>Plays level 4 on the map of the given rows (tile codes, comma-separated) in place of its own.</summary>
+    protected static void PlayMap(params string[] _rows)
+    {
+        PlayLevel(4, _save => Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[4].itemList = Array.ConvertAll(_rows, r => Array.ConvertAll(r.Split(','), int.Parse)));
+    }
+
     /// <summary>Steps frames until the object is shown (at most the given seconds); true if it was.</summary>
     protected static bool ShownWithin(string _path, float _seconds)
     {
@@ -91,6 +97,16 @@ public class PlayTests : LevelTest
         Assert.Equal((_row, _col), HeroCell());
     }
 
+    [Fact]
+    public void Teleport_PortalsInOneRow_HeroComesOutOfThePartner()
+    {
+        PlayMap("0,0,0,0,0,0,0,0",
+                "0,1000,5000,53010101,0,53010101,5000,0",
+                "0,0,0,0,0,0,0,0");
+        Route("right");
+        Assert.Equal((1, 6), HeroCell());
+    }
+
     [Theory]
     [InlineData(1001, " 1")]
     [InlineData(1002, " 2")]
@@ -117,6 +133,13 @@ public class PlayTests : LevelTest
         Seconds(1);
         Assert.Equal(videos + 1, Videos);
         Assert.Equal(size * 2, camera.orthographicSize, 3);
+        float x = camera.transform.position.x;
+        foreach (var (phase, dx) in new[] { (TouchPhase.Began, 0f), (TouchPhase.Moved, -30f), (TouchPhase.Stationary, 0f), (TouchPhase.Stationary, 0f) })
+        {
+            Input.SetTouches(new Touch { phase = phase, deltaPosition = new Vector2(dx, 0) });
+            Frames(1);
+        }
+        Assert.Equal(x + 0.5f, camera.transform.position.x, 3);
         Route("right");
         Assert.Equal((1, 1), HeroCell());
         Click("Canvas/BG_daoJuLanfdj/Ima_fdj");

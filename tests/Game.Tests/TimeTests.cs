@@ -33,7 +33,7 @@ public class TimeTests : PlayerStepsTest
     {
         ToMainAfter(11);
         Assert.Equal("X4", Text(Energy));
-        Assert.Contains(Text(Countdown), new[] { "10:0", "9:59" });
+        Assert.Contains(Text(Countdown), new[] { "9:0", "8:59" });
         TenMinutesLater();
         Assert.Equal("X5", Text(Energy));
         Assert.Equal("MAX", Text(Countdown));

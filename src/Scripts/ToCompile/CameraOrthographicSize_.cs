@@ -95,7 +95,7 @@ public class CameraOrthographicSize : MonoBehaviour {
         player = GameObject.FindGameObjectWithTag("Player");
 
         // 初始化摄像机位置和大小
-        transform.position = player.transform.position;
+        transform.position = new Vector3(player.transform.position.x, player.transform.position.y, -10);
         
     }
 
@@ -109,6 +109,8 @@ public class CameraOrthographicSize : MonoBehaviour {
 
     private void Control()
     {
+        xPos = 0;
+        yPos = 0;
         if (isPc)
         {
             // 使用鼠标左键拖动视角
@@ -235,11 +237,11 @@ public class CameraOrthographicSize : MonoBehaviour {
             t += Time.deltaTime / 0.5f;
             scaleOrthographicSize = Mathf.Lerp(m_scaleOrthographicSize * 2, m_scaleOrthographicSize, t);
             thisCamera.orthographicSize = m_orthographicSize * scaleOrthographicSize;
-            transform.position = Vector3.Lerp(curPos, player.transform.position, t);
+            transform.position = Vector3.Lerp(curPos, new Vector3(player.transform.position.x, player.transform.position.y, -10), t);
             yield return null;
         }
         thisCamera.orthographicSize = m_scaleOrthographicSize * m_orthographicSize;
-        transform.position = (player.transform.position);
+        transform.position = new Vector3(player.transform.position.x, player.transform.position.y, -10);
         Singleton<BaseConfigs>.GetInstance().isFangDaJing = false;
         // 如果有回调的话，执行回调
         if (_callBack != null)

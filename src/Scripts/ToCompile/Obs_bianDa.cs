@@ -148,7 +148,7 @@ public class Obs_bianDa : MonoBehaviour {
 				if (Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] == 5019)
 				{
 					// 首先判断该游戏物体是否为本游戏物体
-					if ((i == 1) && (j == 1))
+					if (((i == 1) && (j == 1)) || Singleton<BaseConfigs>.GetInstance().mapObjects[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] != gameObject)
 					{
 					}
 					else

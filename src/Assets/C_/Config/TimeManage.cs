@@ -90,7 +90,7 @@ public class TimeManage : MonoSingleton<TimeManage>
                     Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number += lastEnergyTime / m_adsEnergySecond;
                     Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
 
-                    Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimeStamp = DalsaDexDateUtils.GetTimeStamp13();
+                    Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimeStamp += lastEnergyTime / m_adsEnergySecond * m_adsEnergySecond * 1000L;
                     Singleton<LoadSaveXML>.GetInstance().PlayerConfigsXml(LoadSaveXML.OperationXMLType.SAVE);
                     isCanUpdateEnergy = true;
                 }

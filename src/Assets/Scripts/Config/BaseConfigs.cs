@@ -449,7 +449,7 @@ public class BaseConfigs : Singleton<BaseConfigs>
 
     public void Shake()
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
         {
             jo.Call("Shake", 28);

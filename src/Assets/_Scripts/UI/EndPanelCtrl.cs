@@ -155,6 +155,7 @@ public class EndPanelCtrl : UIManage
 
     private void FuHuo()
     {
+        isCanCd = false;
         UIScaleToAnimation(bg_fuHuo, new Vector3(1,1,1) , new Vector3(0.01f, 0.01f, 0.01f), 0.3f, "FuHuoCallBack", this.gameObject);
     }
     #endregion 复活界面

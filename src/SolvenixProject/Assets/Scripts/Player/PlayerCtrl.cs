@@ -275,7 +275,7 @@ public class PlayerCtrl : MonoBehaviourBase
 
     void MoveRotateAni()
     {
-        rmr_t = 0;
+        rmr_t = 1;
         StartCoroutine(WaitForMoveRotateAni());
     }
     void ResetMoveRotateAni()
@@ -288,6 +288,7 @@ public class PlayerCtrl : MonoBehaviourBase
     IEnumerator WaitForMoveRotateAni()
     {
         mr_t = 0;
+        mr_rAngle = 0;
         if (Random.Range(0, 2) == 1)
         {
             mr_rAngle = 45f;
@@ -810,8 +811,8 @@ public class PlayerCtrl : MonoBehaviourBase
             for (int i = 0; i < Singleton<BaseConfigs>.GetInstance().obs_chuanSongMens.Count; i++)
             {
                 if (Singleton<BaseConfigs>.GetInstance().obs_chuanSongMens[i].name == Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].name
-                    && Singleton<BaseConfigs>.GetInstance().obs_chuanSongMens[i].GetComponent<Obs_chuanSongMen>().high != Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].GetComponent<Obs_chuanSongMen>().high
-                    && Singleton<BaseConfigs>.GetInstance().obs_chuanSongMens[i].GetComponent<Obs_chuanSongMen>().wide != Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].GetComponent<Obs_chuanSongMen>().wide)
+                    && (Singleton<BaseConfigs>.GetInstance().obs_chuanSongMens[i].GetComponent<Obs_chuanSongMen>().high != Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].GetComponent<Obs_chuanSongMen>().high
+                    || Singleton<BaseConfigs>.GetInstance().obs_chuanSongMens[i].GetComponent<Obs_chuanSongMen>().wide != Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].GetComponent<Obs_chuanSongMen>().wide))
                 {
                     high = Singleton<BaseConfigs>.GetInstance().obs_chuanSongMens[i].GetComponent<Obs_chuanSongMen>().high;
                     wide = Singleton<BaseConfigs>.GetInstance().obs_chuanSongMens[i].GetComponent<Obs_chuanSongMen>().wide;

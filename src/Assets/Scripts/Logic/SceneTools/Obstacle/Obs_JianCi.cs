@@ -86,6 +86,9 @@ public class Obs_JianCi : MonoBehaviour {
                     "InvokeToBack");
                 iTween.MoveTo(this.gameObject, moveHas);
                 break;
+            default: //其它 推不出去，收回
+                DestroySelf();
+                break;
         }
     }
 

@@ -107,7 +107,10 @@ public class Obs_guaiWu : MonoBehaviour {
             wideChangeIndex = -wideChangeIndex;
 
         if (isFirstMove)
+        {
+            isFirstMove = false;
             Operation(); //第一次起始方向如果不可移动，需要递归调用 Operation()
+        }
         else
             InvokeRepeating("InvoekeMove", 1f, 1f);
     }

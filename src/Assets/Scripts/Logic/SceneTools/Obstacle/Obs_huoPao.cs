@@ -100,7 +100,7 @@ public class Obs_huoPao : MonoBehaviour {
         if (Singleton<BaseConfigs>.GetInstance().isPause || Singleton<BaseConfigs>.GetInstance().isPlayerDie)
         {
             CancelInvoke();
-            InvokeRepeating("InvoekeOperation", 1f, 2f);
+            InvokeRepeating("InvoekeOperation", 1f, 2.5f);
             return;
         }
         Operation();
