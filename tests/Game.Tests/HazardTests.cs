@@ -56,7 +56,7 @@ public class HazardTests : LevelTest
         Seconds(3);
         Route("right");
         Assert.Equal((1, 3), HeroCell());
-        Assert.Equal((float)11, Find("Map/5013(Clone)").transform.position.x, 3);
+        Assert.Equal(11f, Find("Map/5013(Clone)").transform.position.x, 3);
     }
 
     [Fact]
