@@ -63,7 +63,7 @@ public class LevelStartPanelCtrl : UIManage
             levelStart_t_tips.text = "Completed";
         }
 
-        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2002).number >= Singleton<ReadXml>.GetInstance().m_powerUpsShop[2002].max_number || Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes <= 0)
+        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number >= Singleton<ReadXml>.GetInstance().m_powerUpsShop[BaseConfigs.PROP_SHIELD].max_number || Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes <= 0)
         {
             btn_adsHuDun.GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/btn_all_hui_medium");
             btn_adsHuDun.interactable = false;
@@ -87,7 +87,7 @@ public class LevelStartPanelCtrl : UIManage
         Singleton<BaseConfigs>.GetInstance().videoCallback = delegate
         {
             Debug.Log("Show Ads For Shield");
-            Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2002).number++;
+            Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number++;
             Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes--;
             Singleton<LoadSaveXML>.GetInstance().PlayerConfigsXml(LoadSaveXML.OperationXMLType.SAVE);
             Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
@@ -101,7 +101,7 @@ public class LevelStartPanelCtrl : UIManage
         MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", "");
         Singleton<BaseConfigs>.GetInstance().isLevelModel = true;
         SdksManager.instance.CloseBanner();
-        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number > 0)
+        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number > 0)
         {
             Singleton<BaseConfigs>.GetInstance().SCENE_PANELNAME_TO = "GameScene";
             SceneManager.LoadScene("ProgressScene");
@@ -111,7 +111,7 @@ public class LevelStartPanelCtrl : UIManage
             if (Singleton<BaseConfigs>.GetInstance().isMainScene)
             {
                 Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2001);
+                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
             }
             else
             {

@@ -606,13 +606,13 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
             XmlElement xeChild01 = xmlDoc.CreateElement("number");
             switch (_theID0)
             {
-                case 2001:
+                case BaseConfigs.PROP_ENERGY:
                     xeChild01.InnerText = "3";
                     break;
-                case 2002:
+                case BaseConfigs.PROP_SHIELD:
                     xeChild01.InnerText = "2";
                     break;
-                case 2003:
+                case BaseConfigs.PROP_COINS:
                     xeChild01.InnerText = "500";
                     break;
                 default:
@@ -621,7 +621,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
             }
             xeChild0.AppendChild(xeChild01);
             XmlElement xeChild02 = xmlDoc.CreateElement("isOnceBuy");
-            if (_theID0 == 2004)
+            if (_theID0 == BaseConfigs.PROP_REMOVEADS)
             {
                 xeChild02.InnerText = "1";
             }

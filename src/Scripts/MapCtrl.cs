@@ -89,67 +89,67 @@ public class MapCtrl : MonoBehaviour {
 
 				switch (Singleton<BaseConfigs>.GetInstance().mapArray[i][j])
 				{
-					case 1000:
+					case BaseConfigs.MAPTYPE_PLAYER:
 						// 创建玩家
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "Player/1111");
 						break;
-                    case 5000:
+                    case BaseConfigs.MAPTYPE_NONE:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = null;
                         break;
 					case 0:	// 0 默认改成 5001
 						// 创建墙壁
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5001");
-						Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = 5001;
+						Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = BaseConfigs.MAPTYPE_WALL;
 						break;
-					case 500201:
-					case 500202:
-					case 500203:
-					case 500204:
+					case BaseConfigs.MAPTYPE_DIANWANG_L:
+					case BaseConfigs.MAPTYPE_DIANWANG_R:
+					case BaseConfigs.MAPTYPE_DIANWANG_U:
+					case BaseConfigs.MAPTYPE_DIANWANG_D:
 						// 创建墙壁
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5002");
 						break;
-					case 5003:
-					case 5004:
-					case 5005:
-					case 5006:
-					case 5007:
+					case BaseConfigs.MAPTYPE_JIANCIWALL_LEFT:
+					case BaseConfigs.MAPTYPE_JIANCIWALL_RIGHT:
+					case BaseConfigs.MAPTYPE_JIANCIWALL_UP:
+					case BaseConfigs.MAPTYPE_JIANCIWALL_DOWN:
+					case BaseConfigs.MAPTYPE_JIANCIKUAI:
 						// 创建剪刀墙
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5003");
 						break;
-					case 5013:
-					case 5014:
+					case BaseConfigs.MAPTYPE_GUAIWU_LR:
+					case BaseConfigs.MAPTYPE_GUAIWU_UD:
                         // 创建怪物
                         Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5013");
 						break;
-					case 5023:
-					case 5024:
+					case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
+					case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
 							// 创建移动墙
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5023");
 						break;
-					case 53010101:
-					case 53010102:
-					case 53010103:
-					case 53010104:
-					case 53010105:
-					case 53010106:
-					case 53010107:
-					case 53010108:
-					case 53010109:
-					case 53010110:
-					case 53010111:
-					case 53010112:
-					case 53010113:
-					case 53010114:
-					case 53010115:
-					case 53010116:
-					case 53010117:
-					case 53010118:
-					case 53010119:
-					case 53010120:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_01:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_02:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_03:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_04:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_05:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_06:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_07:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_08:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_09:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_10:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_11:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_12:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_13:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_14:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_15:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_16:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_17:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_18:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_19:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_20:
 						// 创建传送门
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5301");
 						break;
-					case 99999:
+					case BaseConfigs.MAPTYPE_ENDPOINT:
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/99999");
 						CreatItem(i, j, "SceneObj/99999_goal");
 						break;
@@ -171,34 +171,34 @@ public class MapCtrl : MonoBehaviour {
 			{
 				switch (Singleton<BaseConfigs>.GetInstance().mapArray[i][j])
 				{
-					case 1000:
+					case BaseConfigs.MAPTYPE_PLAYER:
 						// 创建玩家
-						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<PlayerCtrl>().InitState(i, j, 1000);
+						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<PlayerCtrl>().InitState(i, j, BaseConfigs.MAPTYPE_PLAYER);
 						break;
-					case 4001:
+					case BaseConfigs.MAPTYPE_POINT:
 						// 创建点
 						// 将该位置替换为 5000 即可 
-						Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = 5000;
+						Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = BaseConfigs.MAPTYPE_NONE;
 						Singleton<BaseConfigs>.GetInstance().levelAllPointNum ++;
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Prop_jinBiStarAnimation>().InitState(CreatItem(i, j, "SceneObj/4001_yz"));
                         Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<PropHaveMagnet>().InitState();
 						break;
-					case 4002:
+					case BaseConfigs.MAPTYPE_STAR:
 						// 外部磁铁获取的普通点
-						Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = 5000;
+						Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = BaseConfigs.MAPTYPE_NONE;
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Prop_jinBiStarAnimation>().InitState(CreatItem(i, j, "SceneObj/4001_yz"));
                         Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<PropHaveMagnet>().InitState();
 						break;
-					case 4003:
+					case BaseConfigs.MAPTYPE_JINBI:
 						// 外部磁铁获取的特殊点
-						Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = 5000;
+						Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = BaseConfigs.MAPTYPE_NONE;
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<PropHaveMagnet>().InitState();
 						break;
-					case 5001:
-					case 500201:
-					case 500202:
-					case 500203:
-					case 500204:
+					case BaseConfigs.MAPTYPE_WALL:
+					case BaseConfigs.MAPTYPE_DIANWANG_L:
+					case BaseConfigs.MAPTYPE_DIANWANG_R:
+					case BaseConfigs.MAPTYPE_DIANWANG_U:
+					case BaseConfigs.MAPTYPE_DIANWANG_D:
 						if (Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_wall>().isCanCreatM && UnityEngine.Random.Range(0, 20) == 1)
 						{
 							// 悬挂式毛毛虫
@@ -212,11 +212,11 @@ public class MapCtrl : MonoBehaviour {
 									{
 										switch (Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[ii]][j + around6X6[jj]])
 										{
-											case 500201:
-											case 500202:
-											case 500203:
-											case 500204:
-											case 5001:
+											case BaseConfigs.MAPTYPE_DIANWANG_L:
+											case BaseConfigs.MAPTYPE_DIANWANG_R:
+											case BaseConfigs.MAPTYPE_DIANWANG_U:
+											case BaseConfigs.MAPTYPE_DIANWANG_D:
+											case BaseConfigs.MAPTYPE_WALL:
 												if (Singleton<BaseConfigs>.GetInstance().mapObjects[i + around6X6[ii]][j + around6X6[jj]].GetComponent<Obs_wall>().isCanCreatM)
 												{
 													isCanCreatM = true;
@@ -248,11 +248,11 @@ public class MapCtrl : MonoBehaviour {
 										{
 											switch (Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[ii]][j + around6X6[jj]])
 											{
-												case 500201:
-												case 500202:
-												case 500203:
-												case 500204:
-												case 5001:
+												case BaseConfigs.MAPTYPE_DIANWANG_L:
+												case BaseConfigs.MAPTYPE_DIANWANG_R:
+												case BaseConfigs.MAPTYPE_DIANWANG_U:
+												case BaseConfigs.MAPTYPE_DIANWANG_D:
+												case BaseConfigs.MAPTYPE_WALL:
 													Singleton<BaseConfigs>.GetInstance().mapObjects[i + around6X6[ii]][j + around6X6[jj]].GetComponent<Obs_wall>().isCanCreatM = false;
 													break;
 											}
@@ -274,60 +274,60 @@ public class MapCtrl : MonoBehaviour {
 						// 墙
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_wall>().InitState(i, j, Singleton<BaseConfigs>.GetInstance().mapArray[i][j]);
 						break;
-					case 5003:
-					case 5004:
-					case 5005:
-					case 5006:
-					case 5007:
+					case BaseConfigs.MAPTYPE_JIANCIWALL_LEFT:
+					case BaseConfigs.MAPTYPE_JIANCIWALL_RIGHT:
+					case BaseConfigs.MAPTYPE_JIANCIWALL_UP:
+					case BaseConfigs.MAPTYPE_JIANCIWALL_DOWN:
+					case BaseConfigs.MAPTYPE_JIANCIKUAI:
 						// 剪刀墙
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_JianCiQiang>().InitState(i, j, this.gameObject);
 						break;
-					case 5008:
-					case 5009:
-					case 5010:
-					case 5011:
+					case BaseConfigs.MAPTYPE_PENHUO_LEFT:
+					case BaseConfigs.MAPTYPE_PENHUO_RIGHT:
+					case BaseConfigs.MAPTYPE_PENHUO_UP:
+					case BaseConfigs.MAPTYPE_PENHUO_DOWN:
 						// 火炮墙
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_huoPao>().InitState(i, j, Singleton<BaseConfigs>.GetInstance().mapArray[i][j], this.gameObject);
 						break;
-					case 5013:
-					case 5014:
+					case BaseConfigs.MAPTYPE_GUAIWU_LR:
+					case BaseConfigs.MAPTYPE_GUAIWU_UD:
 						// 怪物
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_guaiWu>().InitState(i, j, Singleton<BaseConfigs>.GetInstance().mapArray[i][j]);
 						break;
-					case 5019:
+					case BaseConfigs.MAPTYPE_BIANDA:
 						// 毒气箱子
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_bianDa>().InitState(i, j, Singleton<BaseConfigs>.GetInstance().mapArray[i][j]);
 						break;
-					case 5020:
+					case BaseConfigs.MAPTYPE_GENSUI:
 						// 跟随者
 						Singleton<BaseConfigs>.GetInstance().obs_genSuis.Add(Singleton<BaseConfigs>.GetInstance().mapObjects[i][j]);
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_follow>().InitState(i, j, Singleton<BaseConfigs>.GetInstance().mapArray[i][j]);
 						break;
-					case 5023:
-					case 5024:
+					case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
+					case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
 						// 移动墙
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_yiDongWall>().InitState(i, j, Singleton<BaseConfigs>.GetInstance().mapArray[i][j]);
 						break;
-					case 53010101:
-					case 53010102:
-					case 53010103:
-					case 53010104:
-					case 53010105:
-					case 53010106:
-					case 53010107:
-					case 53010108:
-					case 53010109:
-					case 53010110:
-					case 53010111:
-					case 53010112:
-					case 53010113:
-					case 53010114:
-					case 53010115:
-					case 53010116:
-					case 53010117:
-					case 53010118:
-					case 53010119:
-					case 53010120:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_01:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_02:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_03:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_04:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_05:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_06:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_07:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_08:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_09:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_10:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_11:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_12:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_13:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_14:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_15:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_16:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_17:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_18:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_19:
+					case BaseConfigs.MAPTYPE_CHUANSONGMEN_20:
 						// 传送门
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_chuanSongMen>().InitState(i, j, Singleton<BaseConfigs>.GetInstance().mapArray[i][j]);
 						Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].name = Singleton<BaseConfigs>.GetInstance().mapArray[i][j].ToString();

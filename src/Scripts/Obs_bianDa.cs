@@ -103,11 +103,11 @@ public class Obs_bianDa : MonoBehaviour {
 			{
 				switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]])
 				{
-					case 5000:
+					case BaseConfigs.MAPTYPE_NONE:
 						Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = mapType;
 						Singleton<BaseConfigs>.GetInstance().mapObjects[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = this.gameObject;
 						break;
-					case 1000:
+					case BaseConfigs.MAPTYPE_PLAYER:
 						Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = mapType;
 						Singleton<BaseConfigs>.GetInstance().mapObjects[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = this.gameObject;
 						// 触发死亡
@@ -145,7 +145,7 @@ public class Obs_bianDa : MonoBehaviour {
 		{
 			for (int j = 0; j < high_wideChangeIndexList.Length; j++)
 			{
-				if (Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] == 5019)
+				if (Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] == BaseConfigs.MAPTYPE_BIANDA)
 				{
 					// 首先判断该游戏物体是否为本游戏物体
 					if (((i == 1) && (j == 1)) || Singleton<BaseConfigs>.GetInstance().mapObjects[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] != gameObject)
@@ -153,7 +153,7 @@ public class Obs_bianDa : MonoBehaviour {
 					}
 					else
 					{
-						Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = 5000;
+						Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = BaseConfigs.MAPTYPE_NONE;
 						Singleton<BaseConfigs>.GetInstance().mapObjects[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = null;
 					}
 				}

@@ -19,11 +19,11 @@ public class Obs_yiDongWall:MonoBehaviour
         mapType = _mapType;
         switch (mapType)
         {
-            case 5023:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
                 highChangeIndex = 0;
                 wideChangeIndex = 1;
                 break;
-            case 5024:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
                 highChangeIndex = 1;
                 wideChangeIndex = 0;
                 break;
@@ -44,10 +44,10 @@ public class Obs_yiDongWall:MonoBehaviour
         {
             switch (mapType)
             {
-                case 5023:
+                case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
                     Singleton<BaseConfigs>.GetInstance().player_gameObject.transform.position = new Vector3(transform.position.x , Singleton<BaseConfigs>.GetInstance().player_gameObject.transform.position.y , 0);
                     break;
-                case 5024:
+                case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
                     Singleton<BaseConfigs>.GetInstance().player_gameObject.transform.position = new Vector3(Singleton<BaseConfigs>.GetInstance().player_gameObject.transform.position.x , transform.position.y , 0);
                     break;
             }
@@ -60,10 +60,10 @@ public class Obs_yiDongWall:MonoBehaviour
     {
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex])
         {
-            case 5000:
+            case BaseConfigs.MAPTYPE_NONE:
                 MoveConfigs(moveTime , new Vector3(wide + wideChangeIndex , Singleton<BaseConfigs>.GetInstance().y_change_num - high + -highChangeIndex , 0) , "Operation");
                 iTween.MoveTo(gameObject , moveHas);
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 if (isWithPlayer)
                 {
@@ -74,11 +74,11 @@ public class Obs_yiDongWall:MonoBehaviour
                 Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = mapType;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = gameObject;
                 break;
-            case 1000:
+            case BaseConfigs.MAPTYPE_PLAYER:
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().DetectionDie();
                 MoveConfigs(moveTime , new Vector3(wide + wideChangeIndex , Singleton<BaseConfigs>.GetInstance().y_change_num - high + -highChangeIndex , 0) , "Operation");
                 iTween.MoveTo(gameObject , moveHas);
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
 				Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 high += highChangeIndex;
                 wide += wideChangeIndex;
@@ -97,15 +97,15 @@ public class Obs_yiDongWall:MonoBehaviour
     {
         switch (mapType)
         {
-            case 5023:
-                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = 5000;
+            case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
+                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide += wideChangeIndex;
-                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = 1000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = BaseConfigs.MAPTYPE_PLAYER;
                 break;
-            case 5024:
-                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = 5000;
+            case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
+                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high += highChangeIndex;
-                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = 1000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = BaseConfigs.MAPTYPE_PLAYER;
                 break;
         }
     }

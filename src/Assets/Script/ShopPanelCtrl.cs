@@ -228,14 +228,14 @@ public class ShopPanelCtrl : UIManage {
 		} else {
 			switch (Singleton<ReadXml>.GetInstance ().m_roleShop [_key].unlock_type) {
 			case 1:
-				if (Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2003).number >= Singleton<ReadXml>.GetInstance ().m_roleShop [_key].unlock_consume) {
-					Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2003).number -= Singleton<ReadXml>.GetInstance ().m_roleShop [_key].unlock_consume;
+				if (Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_COINS).number >= Singleton<ReadXml>.GetInstance ().m_roleShop [_key].unlock_consume) {
+					Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_COINS).number -= Singleton<ReadXml>.GetInstance ().m_roleShop [_key].unlock_consume;
 					BuyChange (_key,_btnBuy);
 					Singleton<BaseConfigs>.GetInstance ().mainUI_gameObject.GetComponent<MainUICtrl> ().ChangeMoneyDis ();
 				}else{
 					Btn_powerClick();
 					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
 				}
 				break;
 			case 2:
@@ -245,7 +245,7 @@ public class ShopPanelCtrl : UIManage {
 				}else{
 					Btn_powerClick();
 					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
 				}
 				break;
 			}
@@ -345,17 +345,17 @@ public class ShopPanelCtrl : UIManage {
 							AllBtnCanClickChange (powerUpsBuyBtnList [i], "Btn_adsBuy", "btn_all_hui_medium", false);
 						} else {
 							switch (_key) {
-							case 2002:
+							case BaseConfigs.PROP_SHIELD:
 								if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes <= 0) {
 									AllBtnCanClickChange (powerUpsBuyBtnList [i], "Btn_adsBuy", "btn_all_hui_medium", false);
 								}
 								break;
-							case 2003:
+							case BaseConfigs.PROP_COINS:
 								if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsCoinsTimes <= 0) {
 									AllBtnCanClickChange (powerUpsBuyBtnList [i], "Btn_adsBuy", "btn_all_hui_medium", false);
 								}
 								break;
-							case 2001:
+							case BaseConfigs.PROP_ENERGY:
 								if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimes <= 0) {
 									AllBtnCanClickChange (powerUpsBuyBtnList [i], "Btn_adsBuy", "btn_all_hui_medium", false);
 								}
@@ -403,13 +403,13 @@ public class ShopPanelCtrl : UIManage {
 				if (Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].max_number > Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).number) {
 					Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).number += Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].ads_number;
 					switch (_key) {
-					case 2002:
+					case BaseConfigs.PROP_SHIELD:
 						Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes--;
 						break;
-					case 2003:
+					case BaseConfigs.PROP_COINS:
 						Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsCoinsTimes--;
 						break;
-					case 2001:
+					case BaseConfigs.PROP_ENERGY:
 						Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimes--;
 						MonoSingleton<TimeManage>.GetInstance ().InitEnergyState ();
 						break;
@@ -430,9 +430,9 @@ public class ShopPanelCtrl : UIManage {
 			Singleton<BaseConfigs>.GetInstance().purchaseCallback = delegate (PurchaseState state, string id)
 			{
 					if (state == PurchaseState.successed) {
-						if (int.Parse (id) == 2004) {
-							Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2004).isHave = 1;
-							Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2004).number +=1;
+						if (int.Parse (id) == BaseConfigs.PROP_REMOVEADS) {
+							Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_REMOVEADS).isHave = 1;
+							Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_REMOVEADS).number +=1;
 							BuyPropChange (_key, _buyBtn, string.Empty);
 						}
 					}
@@ -457,29 +457,29 @@ public class ShopPanelCtrl : UIManage {
 	void Btn_coinsBuyClick(int _key,Button _buyBtn){
 		Debug.Log ("Coins Buy " + _key);
 		MonoSingleton<AudioManage>.GetInstance ().PlaySound ("Prefab/Sound/ClickBtn");
-		if (_key == 2001) {
+		if (_key == BaseConfigs.PROP_ENERGY) {
 			if (Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].max_number > Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (_key).number) {
-				if (Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2003).number >= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price) {
-					Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2003).number -= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price;
+				if (Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_COINS).number >= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price) {
+					Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_COINS).number -= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price;
 					Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (_key).number = Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].max_number;
 					BuyPropChange (_key, _buyBtn,"max");
 					MonoSingleton<TimeManage>.GetInstance ().InitEnergyState ();
 				}else{
 					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+					Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
 				}
 			}
 		}else {
 			if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).isOnceBuy == 1) {
 			} else {
 				if (Singleton<ReadXml>.GetInstance().m_powerUpsShop [_key].max_number > Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).number) {
-					if (Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2003).number >= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price) {
-						Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2003).number -= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price;
+					if (Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_COINS).number >= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price) {
+						Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_COINS).number -= Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_price;
 						Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (_key).number += Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_number;
 						BuyPropChange (_key, _buyBtn,Singleton<ReadXml>.GetInstance ().m_powerUpsShop [_key].coins_number.ToString());
 					}else{
 						Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-						Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+						Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
 					}
 				}
 			}
@@ -492,23 +492,23 @@ public class ShopPanelCtrl : UIManage {
 			EnableUpdateUpsPropBtn ();
 		}
 		switch (_key) {
-		case 2002:
+		case BaseConfigs.PROP_SHIELD:
 			if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes <= 0) {
 				EnableUpdateUpsPropBtn ();
 			}
 			break;
-		case 2003:
+		case BaseConfigs.PROP_COINS:
 			if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsCoinsTimes <= 0) {
 				EnableUpdateUpsPropBtn ();
 			}
 			break;
-		case 2001:
+		case BaseConfigs.PROP_ENERGY:
 			if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimes <= 0) {
 				EnableUpdateUpsPropBtn ();
 			}
 			break;
-		case 2004:
-			if (Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (2004).isHave == 1) {
+		case BaseConfigs.PROP_REMOVEADS:
+			if (Singleton<LoadSaveXML>.GetInstance ().GetItemsPropData (BaseConfigs.PROP_REMOVEADS).isHave == 1) {
 				EnableUpdateUpsPropBtn ();
 			}
 			break;

@@ -138,10 +138,10 @@ public class Obs_wall:MonoBehaviour
         }
         switch (_mapType)
         {
-            case 500201:
-            case 500202:
-            case 500203:
-            case 500204:
+            case BaseConfigs.MAPTYPE_DIANWANG_L:
+            case BaseConfigs.MAPTYPE_DIANWANG_R:
+            case BaseConfigs.MAPTYPE_DIANWANG_U:
+            case BaseConfigs.MAPTYPE_DIANWANG_D:
                 if (showAroundL)
                 {
                     transform.Find("Ci_L").gameObject.SetActive(true);
@@ -254,11 +254,11 @@ public class Obs_wall:MonoBehaviour
         {
             switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + _highCh][wide + _wideCh])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     break;
                 default:
                     transform.Find(_itemName).gameObject.SetActive(true);
@@ -276,11 +276,11 @@ public class Obs_wall:MonoBehaviour
         {
             switch (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide + _indexChange])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     if (_indexChange == -1)
                     {
                         showAroundL = false;
@@ -312,11 +312,11 @@ public class Obs_wall:MonoBehaviour
             //越界检测
             switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + _indexChange][wide])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     if (_indexChange == -1)
                     {
                         showAroundU = false;
@@ -347,11 +347,11 @@ public class Obs_wall:MonoBehaviour
         {//Y方向越界检测
             switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + _indexChange][wide])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     if (_indexChange == -1)
                     {
                         haveWallU = true;
@@ -375,11 +375,11 @@ public class Obs_wall:MonoBehaviour
         {//X方向越界检测
             switch (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide + _indexChange]) 
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     if (_indexChange == -1)
                     {
                         haveWallL = true;

@@ -81,13 +81,13 @@ public class TimeManage : MonoSingleton<TimeManage>
         adsEnergySecond = m_adsEnergySecond - (int)((DalsaDexDateUtils.GetTimeStamp13() - Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimeStamp) * 0.001f);
         isCanGetUpdateEnergy = true;
 
-        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number < Singleton<ReadXml>.GetInstance().m_powerUpsShop[2001].max_number)
+        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number < Singleton<ReadXml>.GetInstance().m_powerUpsShop[BaseConfigs.PROP_ENERGY].max_number)
         {
             if (lastEnergyTime / m_adsEnergySecond >= 1)
             {
-                if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number + lastEnergyTime / m_adsEnergySecond < Singleton<ReadXml>.GetInstance().m_powerUpsShop[2001].max_number)
+                if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number + lastEnergyTime / m_adsEnergySecond < Singleton<ReadXml>.GetInstance().m_powerUpsShop[BaseConfigs.PROP_ENERGY].max_number)
                 {
-                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number += lastEnergyTime / m_adsEnergySecond;
+                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number += lastEnergyTime / m_adsEnergySecond;
                     Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
 
                     Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimeStamp += lastEnergyTime / m_adsEnergySecond * m_adsEnergySecond * 1000L;
@@ -96,7 +96,7 @@ public class TimeManage : MonoSingleton<TimeManage>
                 }
                 else
                 {
-                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number = Singleton<ReadXml>.GetInstance().m_powerUpsShop[2001].max_number;
+                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number = Singleton<ReadXml>.GetInstance().m_powerUpsShop[BaseConfigs.PROP_ENERGY].max_number;
                     Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
                     isCanUpdateEnergy = false;
                 }
@@ -135,9 +135,9 @@ public class TimeManage : MonoSingleton<TimeManage>
             {
                 isCanGetUpdateEnergy = false;
 
-                Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number += 1;
+                Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number += 1;
                 Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
-                if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number >= Singleton<ReadXml>.GetInstance().m_powerUpsShop[2001].max_number)
+                if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number >= Singleton<ReadXml>.GetInstance().m_powerUpsShop[BaseConfigs.PROP_ENERGY].max_number)
                 {
                     isCanUpdateEnergy = false;
                 }

@@ -129,7 +129,7 @@ public class PlayerCtrl : MonoBehaviourBase
     {
         if (!Singleton<BaseConfigs>.GetInstance().isHuDun )
         {
-            if(Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2002).number > 0)
+            if(Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number > 0)
             {
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/UseShield", string.Empty);
                 StartCoroutine(WaitUseHuDunAnimation());
@@ -436,7 +436,7 @@ public class PlayerCtrl : MonoBehaviourBase
         highChangeIndex = _highchange;
         wideChangeIndex = _widechange;
         transform.position = new Vector3(wide, Singleton<BaseConfigs>.GetInstance().y_change_num - high, 0);
-        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 5000)
+        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_NONE)
         {
             MoveRotateAni();
         }
@@ -463,7 +463,7 @@ public class PlayerCtrl : MonoBehaviourBase
         }
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex]) //根据下个预备移动位置的类型做出判断
         {
-            case 5000:
+            case BaseConfigs.MAPTYPE_NONE:
                 if (moveSpeed < 20)
                 {
                     moveSpeed += 3f;
@@ -473,35 +473,35 @@ public class PlayerCtrl : MonoBehaviourBase
                 UpdateMapHW();
                 StartCoroutine(Move());
                 break;
-            case 5001:
+            case BaseConfigs.MAPTYPE_WALL:
                 moveSpeed = pt_moveSpeed;
                 isCanMove = true;
                 isMoveing = false;
                 break;
-            case 5003:
-            case 5004:
-            case 5005:
-            case 5006:
-            case 5007:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_LEFT:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_RIGHT:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_UP:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_DOWN:
+            case BaseConfigs.MAPTYPE_JIANCIKUAI:
                 moveSpeed = pt_moveSpeed;
                 isCanMove = true;
                 isMoveing = false;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high + highChangeIndex][wide + wideChangeIndex].GetComponent<Obs_JianCiQiang>().Operation(-highChangeIndex, -wideChangeIndex);
                 break;
-            case 5013:
-            case 5014:
-            case 5020:
-            case 5022:
-            case 500201:
-            case 500202:
-            case 500203:
-            case 500204:
+            case BaseConfigs.MAPTYPE_GUAIWU_LR:
+            case BaseConfigs.MAPTYPE_GUAIWU_UD:
+            case BaseConfigs.MAPTYPE_GENSUI:
+            case BaseConfigs.MAPTYPE_PENHUO_BULLET:
+            case BaseConfigs.MAPTYPE_DIANWANG_L:
+            case BaseConfigs.MAPTYPE_DIANWANG_R:
+            case BaseConfigs.MAPTYPE_DIANWANG_U:
+            case BaseConfigs.MAPTYPE_DIANWANG_D:
                 moveSpeed = pt_moveSpeed;
                 isCanMove = true;
                 isMoveing = false;
                 DetectionDie();
                 break;
-            case 5012:
+            case BaseConfigs.MAPTYPE_JIASU:
                 isCanMove = false;
                 isMoveing = true;
                 UpdateMapHW();
@@ -509,15 +509,15 @@ public class PlayerCtrl : MonoBehaviourBase
                 if (Singleton<BaseConfigs>.GetInstance().isFollowing)
                 {
                     Singleton<BaseConfigs>.GetInstance().isFollowing = false;
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5001;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_WALL;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].transform.Find("5012_01").GetComponent<SpriteRenderer>().sprite = Resources.Load("Image/SceneObj/5001_Z_1", typeof(Sprite)) as Sprite;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].transform.Find("5012_01").localScale = new Vector3(1.3f, 1.3f, 1.3f);
                 }
                 break;
-            case 5015:
-            case 5016:
-            case 5017:
-            case 5018:
+            case BaseConfigs.MAPTYPE_TANSHE_LD:
+            case BaseConfigs.MAPTYPE_TANSHE_RD:
+            case BaseConfigs.MAPTYPE_TANSHE_LU:
+            case BaseConfigs.MAPTYPE_TANSHE_RU:
                 isCanMove = false;
                 isMoveing = true;
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Hit5015", string.Empty);
@@ -525,7 +525,7 @@ public class PlayerCtrl : MonoBehaviourBase
                 StartCoroutine(Move());
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].GetComponentInChildren<Animator>().Play("5015", 0, 0);
                 break;
-            case 5019:
+            case BaseConfigs.MAPTYPE_BIANDA:
                 if (Singleton<BaseConfigs>.GetInstance().mapObjects[high + highChangeIndex][wide + wideChangeIndex].GetComponent<Obs_bianDa>().isAttack)
                 {
                     DetectionDie();
@@ -537,41 +537,41 @@ public class PlayerCtrl : MonoBehaviourBase
                     isMoveing = false;
                 }
                 break;
-            case 5023:
-            case 5024:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
                 followGameObject = Singleton<BaseConfigs>.GetInstance().mapObjects[high + highChangeIndex][wide + wideChangeIndex];
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high + highChangeIndex][wide + wideChangeIndex].GetComponent<Obs_yiDongWall>().isWithPlayer = true;
                 moveSpeed = pt_moveSpeed;
                 isCanMove = true;
                 isMoveing = false;
                 break;
-            case 53010101:
-            case 53010102:
-            case 53010103:
-            case 53010104:
-            case 53010105:
-            case 53010106:
-            case 53010107:
-            case 53010108:
-            case 53010109:
-            case 53010110:
-            case 53010111:
-            case 53010112:
-            case 53010113:
-            case 53010114:
-            case 53010115:
-            case 53010116:
-            case 53010117:
-            case 53010118:
-            case 53010119:
-            case 53010120:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_01:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_02:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_03:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_04:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_05:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_06:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_07:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_08:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_09:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_10:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_11:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_12:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_13:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_14:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_15:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_16:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_17:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_18:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_19:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_20:
                 isChuanSong = true;
                 isCanMove = false;
                 isMoveing = true;
                 UpdateMapHW();
                 StartCoroutine(Move());
                 break;
-            case 99999:
+            case BaseConfigs.MAPTYPE_ENDPOINT:
                 Singleton<BaseConfigs>.GetInstance().isSuccess = true;
                 Singleton<BaseConfigs>.GetInstance().isPlayerDie = true;
                 _gameUICtrl.ShowPanel("EndPanel");
@@ -588,7 +588,7 @@ public class PlayerCtrl : MonoBehaviourBase
     {
         if (DetectionCanChangeMapArray())
         {
-            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
             Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
         }
         high += highChangeIndex;
@@ -624,11 +624,11 @@ public class PlayerCtrl : MonoBehaviourBase
     {
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + _high][wide + _wide])
         {
-            case 5003:
-            case 5004:
-            case 5005:
-            case 5006:
-            case 5007:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_LEFT:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_RIGHT:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_UP:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_DOWN:
+            case BaseConfigs.MAPTYPE_JIANCIKUAI:
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high + _high][wide + _wide].GetComponent<Obs_JianCiQiang>().Operation(-_high, -_wide);
                 break;
         }
@@ -637,33 +637,33 @@ public class PlayerCtrl : MonoBehaviourBase
     {
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide])
         {
-            case 53010101:
-            case 53010102:
-            case 53010103:
-            case 53010104:
-            case 53010105:
-            case 53010106:
-            case 53010107:
-            case 53010108:
-            case 53010109:
-            case 53010110:
-            case 53010111:
-            case 53010112:
-            case 53010113:
-            case 53010114:
-            case 53010115:
-            case 53010116:
-            case 53010117:
-            case 53010118:
-            case 53010119:
-            case 53010120:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_01:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_02:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_03:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_04:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_05:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_06:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_07:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_08:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_09:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_10:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_11:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_12:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_13:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_14:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_15:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_16:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_17:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_18:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_19:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_20:
 
-            case 5012:
-            case 5015:
-            case 5016:
-            case 5017:
-            case 5018:
-            case 5001:
+            case BaseConfigs.MAPTYPE_JIASU:
+            case BaseConfigs.MAPTYPE_TANSHE_LD:
+            case BaseConfigs.MAPTYPE_TANSHE_RD:
+            case BaseConfigs.MAPTYPE_TANSHE_LU:
+            case BaseConfigs.MAPTYPE_TANSHE_RU:
+            case BaseConfigs.MAPTYPE_WALL:
                 return false;
             default:
                 return true;
@@ -673,7 +673,7 @@ public class PlayerCtrl : MonoBehaviourBase
     {
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide])
         {
-            case 5015:
+            case BaseConfigs.MAPTYPE_TANSHE_LD:
                 if (wideChangeIndex == -1) //最后一次移动方向匹配
                 {
                     TanSheChange(-1, 0, MoveType.UP); //弹射后更换方向(-1为上)
@@ -683,7 +683,7 @@ public class PlayerCtrl : MonoBehaviourBase
                     TanSheChange(0, 1, MoveType.RIGHT);
                 }
                 break;
-            case 5016:
+            case BaseConfigs.MAPTYPE_TANSHE_RD:
                 if (wideChangeIndex == 1)
                 {
                     TanSheChange(-1, 0, MoveType.UP);
@@ -693,7 +693,7 @@ public class PlayerCtrl : MonoBehaviourBase
                     TanSheChange(0, -1, MoveType.LEFT);
                 }
                 break;
-            case 5017:
+            case BaseConfigs.MAPTYPE_TANSHE_LU:
                 if (wideChangeIndex == -1)
                 {
                     TanSheChange(1, 0, MoveType.DOWN);
@@ -703,7 +703,7 @@ public class PlayerCtrl : MonoBehaviourBase
                     TanSheChange(0, 1, MoveType.RIGHT);
                 }
                 break;
-            case 5018:
+            case BaseConfigs.MAPTYPE_TANSHE_RU:
                 if (wideChangeIndex == 1)
                 {
                     TanSheChange(1, 0, MoveType.DOWN);
@@ -713,7 +713,7 @@ public class PlayerCtrl : MonoBehaviourBase
                     TanSheChange(0, -1, MoveType.LEFT);
                 }
                 break;
-            case 5012:
+            case BaseConfigs.MAPTYPE_JIASU:
                 moveSpeed = tanShe_moveSpeed;
                 break;
             default:
@@ -841,7 +841,7 @@ public class PlayerCtrl : MonoBehaviourBase
     }
     void ResetAfterMovePos() //移动停止后如果不是传送门，重置相关特效和位置
     {
-        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 5000)
+        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_NONE)
         {
 
         }
@@ -945,9 +945,9 @@ public class PlayerCtrl : MonoBehaviourBase
     public void FuHuoChange()
     {
         Singleton<BaseConfigs>.GetInstance().isPlayerDie = false;
-        if(Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] == 1000)
+        if(Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] == BaseConfigs.MAPTYPE_PLAYER)
         {
-            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
         }
         highChangeIndex = 0;
         wideChangeIndex = 0;
@@ -972,7 +972,7 @@ public class PlayerCtrl : MonoBehaviourBase
         transform.position = new Vector3(wide, Singleton<BaseConfigs>.GetInstance().y_change_num - high, 0);
         if (DetectionCanChangeMapArray())
         {
-            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 1000;
+            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_PLAYER;
         }
         transform.Find("CuteDeath").gameObject.SetActive(true);
         transform.Find("CuteDeath").GetComponentInChildren<ParticleSystem>().Play();
@@ -992,7 +992,7 @@ public class PlayerCtrl : MonoBehaviourBase
         for(int i = lastHW.Count - 1;i > -1;i--)
         {
             int index = Singleton<BaseConfigs>.GetInstance().mapArray[lastHW[i][0]][lastHW[i][1]];
-            if(index != 5000)
+            if(index != BaseConfigs.MAPTYPE_NONE)
             {
             }
             else
@@ -1003,8 +1003,8 @@ public class PlayerCtrl : MonoBehaviourBase
                     {
                         switch (Singleton<BaseConfigs>.GetInstance().mapArray[lastHW[i][0] + fuHuoHWAround[r]][lastHW[i][1] + fuHuoHWAround[c]])
                         {
-                            case 5000://玩家曾到达地方，无障碍物
-                            case 5001://可推动障碍物(复活在此处并向垂直左右滑走)
+                            case BaseConfigs.MAPTYPE_NONE://玩家曾到达地方，无障碍物
+                            case BaseConfigs.MAPTYPE_WALL://可推动障碍物(复活在此处并向垂直左右滑走)
                                 isCanReturnPos = true;
                                 break;
                             default:

@@ -32,15 +32,15 @@ public class LoadMapCtrl : MonoBehaviour {
             for (int j = BaseConfigs.GetInstance().mapArray[i].Length - 1; j > -1; j--) {
                 BaseConfigs.GetInstance().mapArray[i][j] = ReadXml.GetInstance().m_loadMap[level].itemList[i][j];
                 switch (BaseConfigs.GetInstance().mapArray[i][j]) {
-                    case 1000://玩家坐标
+                    case BaseConfigs.MAPTYPE_PLAYER://玩家坐标
                         BaseConfigs.GetInstance().mapObjects[i][j] = CreatItem(i, j, "Player/LoadPlayer");
                         break;
-                    case 5000:
+                    case BaseConfigs.MAPTYPE_NONE:
                         BaseConfigs.GetInstance().mapObjects[i][j] = null;
                         break;
                     case 0://随机石头
                         BaseConfigs.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5001");
-                        BaseConfigs.GetInstance().mapArray[i][j] = 5001;
+                        BaseConfigs.GetInstance().mapArray[i][j] = BaseConfigs.MAPTYPE_WALL;
                         break;
                     default:
                         BaseConfigs.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/" + BaseConfigs.GetInstance().mapArray[i][j]);
@@ -58,11 +58,11 @@ public class LoadMapCtrl : MonoBehaviour {
         for (int i = 0; i < BaseConfigs.GetInstance().mapArray.Length; i++) {
             for (int j = 0; j < BaseConfigs.GetInstance().mapArray[i].Length; j++) {
                 switch (BaseConfigs.GetInstance().mapArray[i][j]) {
-                    case 1000://玩家坐标
+                    case BaseConfigs.MAPTYPE_PLAYER://玩家坐标
                         p_eff_index++;
-                        BaseConfigs.GetInstance().mapObjects[i][j].GetComponent<LoadPlayerCtrl>().InitState(i, j, 1000, p_eff_index);
+                        BaseConfigs.GetInstance().mapObjects[i][j].GetComponent<LoadPlayerCtrl>().InitState(i, j, BaseConfigs.MAPTYPE_PLAYER, p_eff_index);
                         break;
-                    case 5001:
+                    case BaseConfigs.MAPTYPE_WALL:
                         if (BaseConfigs.GetInstance().mapObjects[i][j].GetComponent<Obs_wall>().isCanCreatM) {
                             if (Random.Range(0, 20) == 1) {//产生装饰
 
@@ -71,11 +71,11 @@ public class LoadMapCtrl : MonoBehaviour {
                                     for (int l = 0; l < around6X6.Length; l++) {
                                         if ((i + around6X6[k]) >= 0 && (i + around6X6[k]) < BaseConfigs.GetInstance().mapArray.Length && (j + around6X6[l]) >= 0 && (j + around6X6[l]) < BaseConfigs.GetInstance().mapArray[i].Length) {
                                             switch (BaseConfigs.GetInstance().mapArray[i + around6X6[k]][j + around6X6[l]]) {
-                                                case 500201:
-                                                case 500202:
-                                                case 500203:
-                                                case 500204:
-                                                case 5001:
+                                                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                                                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                                                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                                                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                                                case BaseConfigs.MAPTYPE_WALL:
                                                     if (BaseConfigs.GetInstance().mapObjects[i + around6X6[k]][j + around6X6[l]].GetComponent<Obs_wall>().isCanCreatM) {
                                                         _isCanSpawn = true;
                                                     } else {
@@ -98,11 +98,11 @@ public class LoadMapCtrl : MonoBehaviour {
                                         for (int l = 0; l < around6X6.Length; l++) {
                                             if ((i + around6X6[k]) >= 0 && (i + around6X6[k]) < BaseConfigs.GetInstance().mapArray.Length && (j + around6X6[l]) >= 0 && (j + around6X6[l]) < BaseConfigs.GetInstance().mapArray[i].Length) {
                                                 switch (BaseConfigs.GetInstance().mapArray[i + around6X6[k]][j + around6X6[l]]) {
-                                                    case 500201:
-                                                    case 500202:
-                                                    case 500203:
-                                                    case 500204:
-                                                    case 5001:
+                                                    case BaseConfigs.MAPTYPE_DIANWANG_L:
+                                                    case BaseConfigs.MAPTYPE_DIANWANG_R:
+                                                    case BaseConfigs.MAPTYPE_DIANWANG_U:
+                                                    case BaseConfigs.MAPTYPE_DIANWANG_D:
+                                                    case BaseConfigs.MAPTYPE_WALL:
                                                         BaseConfigs.GetInstance().mapObjects[i + around6X6[k]][j + around6X6[l]].GetComponent<Obs_wall>().isCanCreatM = false;
                                                         break;
                                                 }

@@ -235,7 +235,7 @@ public class LoadPlayerCtrl : MonoBehaviour {
                 break;
         }
         switch (BaseConfigs.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex]) {
-            case 5001:
+            case BaseConfigs.MAPTYPE_WALL:
                 moveSpeed = pt_moveSpeed;
                 isCanMove = true;
                 isMoveing = false;
@@ -302,7 +302,7 @@ public class LoadPlayerCtrl : MonoBehaviour {
     }
 
     private void ResetAfterMovePos() {
-        if (BaseConfigs.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 5000) {
+        if (BaseConfigs.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_NONE) {
             return;
         }
         transform.position = _targetPos;

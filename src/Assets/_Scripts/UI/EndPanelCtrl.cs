@@ -118,7 +118,7 @@ public class EndPanelCtrl : UIManage
     private void HideFuHuoView()
     {
         isCanCd = true;
-        bg_fuHuo.transform.Find("Image_jinBi/Text_JinBiNum").GetComponent<Text>().text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number.ToString();
+        bg_fuHuo.transform.Find("Image_jinBi/Text_JinBiNum").GetComponent<Text>().text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number.ToString();
         TextMsgScaleChange(bg_fuHuo.transform.Find("Image_jinBi/Text_JinBiNum").GetComponent<Text>(), 158, bg_fuHuo.transform.Find("Image_jinBi/Image_jinBi").gameObject);
         ima_p_icon.sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/ShopKarts/" + Singleton<LoadSaveXML>.GetInstance().playerConfigsData.role);
         StartCoroutine(WaitForHideFuHuoView());
@@ -171,9 +171,9 @@ public class EndPanelCtrl : UIManage
     private void Btn_jinBiFuHuoClick() 
     {
         MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
-        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number >= 200)
+        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number >= 200)
         {
-            Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number -= 200;
+            Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number -= 200;
             Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
             FuHuo();
         }
@@ -200,7 +200,7 @@ public class EndPanelCtrl : UIManage
     private void InitJieSuan()
     {
         MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/DiePanel");
-        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number--;                            //扣除体力
+        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number--;                            //扣除体力
         Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
         MonoSingleton<TimeManage>.GetInstance().ResetEnergyTime();                                      //重置体力增加时间
         SdksManager.instance.LevelFailAnalytics(Singleton<BaseConfigs>.GetInstance().currentLevel);
@@ -260,7 +260,7 @@ public class EndPanelCtrl : UIManage
             Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel = Singleton<BaseConfigs>.GetInstance().currentLevel + 1;
         }
 
-        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number += Singleton<BaseConfigs>.GetInstance().currentJinBiNum +
+        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += Singleton<BaseConfigs>.GetInstance().currentJinBiNum +
             ((int)((Singleton<BaseConfigs>.GetInstance().currentJinBiNum) *
                 (Singleton<ReadXml>.GetInstance().m_roleShop[Singleton<LoadSaveXML>.GetInstance().playerConfigsData.role].skill_goldCoin_num * 0.01f)));
         if (Singleton<LoadSaveXML>.GetInstance().GetLevelStarData(Singleton<BaseConfigs>.GetInstance().currentLevel).starNum < Singleton<BaseConfigs>.GetInstance().currentStarNum)
@@ -274,11 +274,11 @@ public class EndPanelCtrl : UIManage
             {
                 if (Singleton<BaseConfigs>.GetInstance().currentLevel % 2 == 0)
                 {
-                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2002).number += 1;
+                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number += 1;
                 }
                 else
                 {
-                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number += 25;
+                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += 25;
                 }
                 Singleton<LoadSaveXML>.GetInstance().GetLevelStarData(Singleton<BaseConfigs>.GetInstance().currentLevel).isGetReward = 1;
             }
@@ -413,7 +413,7 @@ public class EndPanelCtrl : UIManage
     //下一关
     private void Btn_nextLevelClick()
     {
-        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 0 &&
+        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0 &&
             Singleton<BaseConfigs>.GetInstance().currentLevel > 10) 
         {
             SdksManager.instance.ShowPage();

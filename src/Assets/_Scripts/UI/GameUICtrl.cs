@@ -39,7 +39,7 @@ public class GameUICtrl : UIManage
         bg_star = transform.Find("BG_star").gameObject;
 
         t_huDunNum = transform.Find("BG_daoJuLan/Text_huDunNum").GetComponent<Text>();
-        t_huDunNum.text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2002).number.ToString();                  //初始化护盾数目
+        t_huDunNum.text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number.ToString();                  //初始化护盾数目
 
         bg_huDunProgress = transform.Find("List_daoJu/BG_shieldProgress").gameObject;
         huDunProgress = bg_huDunProgress.transform.Find("HuDunProgress").GetComponent<Image>();
@@ -67,7 +67,7 @@ public class GameUICtrl : UIManage
             default:
                 break;
         }
-        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 0)
+        if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0)
         {
             SdksManager.instance.ShowBanner(BannerPostion.BOTTOM);
         }
@@ -123,9 +123,9 @@ public class GameUICtrl : UIManage
         Singleton<BaseConfigs>.GetInstance().isHuDun = true;
         bg_huDunProgress.SetActive(true);
         huDunProgress.fillAmount = 1;
-        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2002).number -= 1;
+        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number -= 1;
         Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
-        t_huDunNum.text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2002).number.ToString();
+        t_huDunNum.text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number.ToString();
         while (Singleton<BaseConfigs>.GetInstance().isHuDun)
         {
             if (!Singleton<BaseConfigs>.GetInstance().isPause)

@@ -79,9 +79,9 @@ public class Obs_JianCi : MonoBehaviour {
         yield return new WaitForSeconds(0.4f);
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex])
         { //遍历地址块 无论障碍物，先推后再说
-            case 5000: //空
-            case 1000: //玩家
-            case 5012: //引力道具
+            case BaseConfigs.MAPTYPE_NONE: //空
+            case BaseConfigs.MAPTYPE_PLAYER: //玩家
+            case BaseConfigs.MAPTYPE_JIASU: //引力道具
                 MoveConfigs(moveTime, new Vector3(wide + wideChangeIndex * 0.746f, Singleton<BaseConfigs>.GetInstance().y_change_num - high + -highChangeIndex * 0.746f, 0f),
                     "InvokeToBack");
                 iTween.MoveTo(this.gameObject, moveHas);

@@ -98,8 +98,8 @@ public class Obs_follow : MonoBehaviour {
             {
                 switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + i * changIndex][wide])
                 { //异常类型
-                    case 5000: //空
-                    case 1000: //玩家
+                    case BaseConfigs.MAPTYPE_NONE: //空
+                    case BaseConfigs.MAPTYPE_PLAYER: //玩家
                         isCanFollow = true;
                         moveIndexList.Add(new int[] { high + i * changIndex, wide });
                         break;
@@ -118,8 +118,8 @@ public class Obs_follow : MonoBehaviour {
             {
                 switch (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide + i * changIndex])
                 { //异常类型
-                    case 5000: //空
-                    case 1000: //玩家
+                    case BaseConfigs.MAPTYPE_NONE: //空
+                    case BaseConfigs.MAPTYPE_PLAYER: //玩家
                         isCanFollow = true;
                         moveIndexList.Add(new int[] { high, wide + i * changIndex });
                         break;
@@ -151,13 +151,13 @@ public class Obs_follow : MonoBehaviour {
             return; //后续没有地址，跟随停止移动
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[moveIndexList[followIndex][0]][moveIndexList[followIndex][1]])
         { //当前行列属性
-            case 5000: //空
+            case BaseConfigs.MAPTYPE_NONE: //空
                 MoveConfigs(moveTime, 
                     new Vector3(moveIndexList[followIndex][1], Singleton<BaseConfigs>.GetInstance().y_change_num - moveIndexList[followIndex][0], 0f), 
                     "Operation");
                 iTween.MoveTo(gameObject, moveHas);
                 //之前记录的地址属性更改
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 //记录下一步位置
                 high = moveIndexList[followIndex][0];
@@ -165,14 +165,14 @@ public class Obs_follow : MonoBehaviour {
                 Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = mapType;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = gameObject;
                 break;
-            case 1000: //玩家
+            case BaseConfigs.MAPTYPE_PLAYER: //玩家
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().DetectionDie();
                 MoveConfigs(moveTime, 
                     new Vector3(moveIndexList[followIndex][1], Singleton<BaseConfigs>.GetInstance().y_change_num - moveIndexList[followIndex][0], 0f),
                     "Operation");
                 iTween.MoveTo(gameObject, moveHas);
                 //之前记录的地址属性更改
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 //记录下一步位置
                 high = moveIndexList[followIndex][0];
@@ -180,13 +180,13 @@ public class Obs_follow : MonoBehaviour {
                 Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = mapType;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = gameObject;
                 break;
-            case 5001: //引力道具
+            case BaseConfigs.MAPTYPE_WALL: //引力道具
                 MoveConfigs(moveTime, 
                     new Vector3(moveIndexList[followIndex][1], Singleton<BaseConfigs>.GetInstance().y_change_num - moveIndexList[followIndex][0], 0f),
                     "DestroyThis");
                 iTween.MoveTo(gameObject, moveHas);
                 //之前记录的地址属性更改
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 //记录下一步位置
                 high = moveIndexList[followIndex][0];

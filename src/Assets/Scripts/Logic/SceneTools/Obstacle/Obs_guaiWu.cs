@@ -50,7 +50,7 @@ public class Obs_guaiWu : MonoBehaviour {
         high = _high;
         wide = _wide;
         mapType = _mapType;
-        if (mapType == 5013)
+        if (mapType == BaseConfigs.MAPTYPE_GUAIWU_LR)
         {
             highChangeIndex = 0;
             wideChangeIndex = 1;
@@ -83,10 +83,10 @@ public class Obs_guaiWu : MonoBehaviour {
     {
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex])
         {
-            case 5000: //空
+            case BaseConfigs.MAPTYPE_NONE: //空
                 MoveChange();
                 break;
-            case 1000: //玩家
+            case BaseConfigs.MAPTYPE_PLAYER: //玩家
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().DetectionDie();
                 MoveChange();
                 break;
@@ -121,7 +121,7 @@ public class Obs_guaiWu : MonoBehaviour {
             "Operation");
         iTween.MoveTo(gameObject, moveHas);
         //之前记录的地址属性更改
-        Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+        Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
         Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
         //记录下一步位置
         high += highChangeIndex;

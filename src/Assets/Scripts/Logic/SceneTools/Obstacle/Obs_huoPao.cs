@@ -66,25 +66,25 @@ public class Obs_huoPao : MonoBehaviour {
         moveLength = 0.15f;
         switch (mapType)
         {
-            case 5008:
+            case BaseConfigs.MAPTYPE_PENHUO_LEFT:
                 highChangeIndex = 0;
                 wideChangeIndex = -1;
                 firstChange = new Vector3(moveLength, 0f, 0f);
                 nextChange = new Vector3(-moveLength, 0f, 0f);
                 break;
-            case 5009:
+            case BaseConfigs.MAPTYPE_PENHUO_RIGHT:
                 highChangeIndex = 0;
                 wideChangeIndex = 1;
                 firstChange = new Vector3(-moveLength, 0f, 0f);
                 nextChange = new Vector3(moveLength, 0f, 0f);
                 break;
-            case 5010:
+            case BaseConfigs.MAPTYPE_PENHUO_UP:
                 highChangeIndex = -1;
                 wideChangeIndex = 0;
                 firstChange = new Vector3(moveLength, 0f, 0f);
                 nextChange = new Vector3(-moveLength, 0f, 0f);
                 break;
-            case 5011:
+            case BaseConfigs.MAPTYPE_PENHUO_DOWN:
                 highChangeIndex = 1;
                 wideChangeIndex = 0;
                 firstChange = new Vector3(moveLength, 0f, 0f);
@@ -147,7 +147,7 @@ public class Obs_huoPao : MonoBehaviour {
     {
         //实例克隆
         itemBullet = MonoSingleton<Pool>.GetInstance().Creat(Resources.Load("Prefab/SceneObj/" + 5022.ToString()) as GameObject, transform.position, mapObjectsGameObj.transform);
-        itemBullet.GetComponent<Obs_huoPaoBullet>().InitState(high, wide, highChangeIndex, wideChangeIndex, 5022, mapType);
+        itemBullet.GetComponent<Obs_huoPaoBullet>().InitState(high, wide, highChangeIndex, wideChangeIndex, BaseConfigs.MAPTYPE_PENHUO_BULLET, mapType);
     }
 
     void OnDisable()

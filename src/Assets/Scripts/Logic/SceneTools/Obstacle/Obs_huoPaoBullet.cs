@@ -53,16 +53,16 @@ public class Obs_huoPaoBullet : MonoBehaviour {
 
         switch (parentMapType)
         {
-            case 5008:
+            case BaseConfigs.MAPTYPE_PENHUO_LEFT:
                 transform.Find("5022_item").eulerAngles = new Vector3(0f, 0f, 180f);
                 break;
-            case 5009:
+            case BaseConfigs.MAPTYPE_PENHUO_RIGHT:
                 transform.Find("5022_item").eulerAngles = new Vector3(0f, 0f, 0f);
                 break;
-            case 5010:
+            case BaseConfigs.MAPTYPE_PENHUO_UP:
                 transform.Find("5022_item").eulerAngles = new Vector3(0f, 0f, 90f);
                 break;
-            case 5011:
+            case BaseConfigs.MAPTYPE_PENHUO_DOWN:
                 transform.Find("5022_item").eulerAngles = new Vector3(0f, 0f, -90f);
                 break;
         }
@@ -77,12 +77,12 @@ public class Obs_huoPaoBullet : MonoBehaviour {
     {
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex])
         {
-            case 5000: //空 -- 移动
+            case BaseConfigs.MAPTYPE_NONE: //空 -- 移动
                 StartCoroutine(MoveTo());
                 //记录前步行列
                 if (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] != parentMapType)
                 { //非第一步立即清除上一步
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 }
                 //更改下一部行列
@@ -91,13 +91,13 @@ public class Obs_huoPaoBullet : MonoBehaviour {
                 Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = mapType;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = gameObject;
                 break;
-            case 1000: //玩家
+            case BaseConfigs.MAPTYPE_PLAYER: //玩家
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().DetectionDie();
                 StartCoroutine(MoveTo());
                  //记录前步行列
                 if (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] != parentMapType)
                 { //非第一步立即清除上一步
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 }
                 //更改下一部行列
@@ -110,7 +110,7 @@ public class Obs_huoPaoBullet : MonoBehaviour {
                 //记录前步行列
                 if (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] != parentMapType)
                 { //非第一步立即清除上一步
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 }
                 //破损特效

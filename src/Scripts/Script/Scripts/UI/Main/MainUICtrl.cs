@@ -106,14 +106,14 @@ public class MainUICtrl : UIManage
         {
             Singleton<BaseConfigs>.GetInstance().isRetrunMainBuyPower = false;
             GetPanel("TipPanel").gameObject.SetActive(true);
-            GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2001);
+            GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
         }
 
         //判断是否弹出推荐广告页面
         if(Singleton<BaseConfigs>.GetInstance().isShowPage)
         {
             Singleton<BaseConfigs>.GetInstance().isShowPage = false;
-            if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 0)
+            if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0)
             {
                 SdksManager.instance.ShowPage(string.Empty);
             }
@@ -149,10 +149,10 @@ public class MainUICtrl : UIManage
                         break;
                     case PurchaseState.successed:
                        
-                        if(int.Parse(id)==2004)//判断是0.99美金还是1.99美金
+                        if(int.Parse(id)==BaseConfigs.PROP_REMOVEADS)//判断是0.99美金还是1.99美金
                         {
-                            Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave = 1;
-                            Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).number++;
+                            Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave = 1;
+                            Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).number++;
 
                             Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
                         }
@@ -215,7 +215,7 @@ public class MainUICtrl : UIManage
     public void ChangeMoneyDis()
     {
         //2003金币ID
-        t_jinBiNum.text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number.ToString();//数量
+        t_jinBiNum.text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number.ToString();//数量
 
         //图片大小更新
         TextMsgScaleChange(t_jinBiNum, 158f, transform.Find("Image_jinBi/Image_jinBi").gameObject);
@@ -226,7 +226,7 @@ public class MainUICtrl : UIManage
     /// </summary>
     public void ChangePowerDis()
     {
-        t_power.text = "X"+ Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number.ToString();//数量
+        t_power.text = "X"+ Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number.ToString();//数量
 
 
     }

@@ -168,10 +168,10 @@ public class OpenBoxPanelCtrl : UIManage
             {
                 if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.coinsGiftTimes > 0)
                 {
-                    if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number >= 200)//判断金币数量是否足够，足够可以开箱子
+                    if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number >= 200)//判断金币数量是否足够，足够可以开箱子
                     {
                         Singleton<LoadSaveXML>.GetInstance().playerConfigsData.coinsGiftTimes--;
-                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number -= 200;
+                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number -= 200;
                         MonoSingleton<TimeManage>.GetInstance().ResetGiftTime();
 
                         Singleton<LoadSaveXML>.GetInstance().PlayerConfigsXml(LoadSaveXML.OperationXMLType.SAVE);//保存数据
@@ -186,7 +186,7 @@ public class OpenBoxPanelCtrl : UIManage
                     else//金币不足弹出提示金币不足界面
                     {
                         Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                     }
 
                 }
