@@ -13,11 +13,11 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
     public bool isLoaded = false;
     public PlayerConfigsData playerConfigsData = new PlayerConfigsData();
     private Hashtable m_levelStarData = new Hashtable();
-    int lSDid;
+    int saveLevelId;
     private Hashtable m_roleIsHaveData = new Hashtable();
-    int rIHD;
+    int saveRoleId;
     private Hashtable m_itemsPropData = new Hashtable();
-    int iPD;
+    int saveItemId;
 
     public LoadSaveXML()
     {
@@ -69,8 +69,8 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         rDel.Mode = CipherMode.ECB;
         rDel.Padding = PaddingMode.PKCS7;
         ICryptoTransform cTransform = rDel.CreateDecryptor();
-        byte[] toEncryptArray = Convert.FromBase64String(_toD);
-        byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        byte[] toDecryptArray = Convert.FromBase64String(_toD);
+        byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
         return UTF8Encoding.UTF8.GetString(resultArray);
     }
 
@@ -95,7 +95,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         StreamReader sr = File.OpenText(_fileName);
         string loadData = sr.ReadToEnd();
         sr.Close();
-        return loadData = Decrypt(loadData);
+        return Decrypt(loadData);
     }
 
     //XML存储
@@ -107,7 +107,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
     }
 
     //load文件
-    private void Load(string _wafterPath, string _xmlName)
+    private void Load(string _savePath, string _xmlName)
     {
         //打开文件    
         string filePath = string.Empty;
@@ -293,12 +293,11 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.AppendChild(root);
 
         XmlNode configsNode = xmlDoc.SelectSingleNode("Gen");
-        var _allKeyList0 = Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys;
-        foreach (int _theMapID0 in _allKeyList0)
+        foreach (int _mapId in Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys)
         {
             XmlElement xeChild0 = xmlDoc.CreateElement("Level");
             XmlElement xeChild00 = xmlDoc.CreateElement("id");
-            xeChild00.InnerText = Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[_theMapID0].id.ToString();
+            xeChild00.InnerText = Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[_mapId].id.ToString();
             xeChild0.AppendChild(xeChild00);
             XmlElement xeChild01 = xmlDoc.CreateElement("isPass");
             xeChild01.InnerText = "0";
@@ -362,12 +361,11 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.LoadXml(xml);
         XmlElement root = xmlDoc.DocumentElement;
 
-        XmlNodeList xnl0 = root.GetElementsByTagName("Level");
-        foreach (XmlNode data in xnl0)
+        foreach (XmlNode data in root.GetElementsByTagName("Level"))
         {
             LevelStarData _levelStarData = new LevelStarData();
 
-            XmlNodeList keyInfo = ((XmlElement)data).ChildNodes;
+            XmlNodeList keyInfo = data.ChildNodes;
             foreach (XmlNode node in keyInfo)
             {
                 switch (node.Name)
@@ -399,25 +397,24 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.LoadXml(xml);
         XmlElement root = xmlDoc.DocumentElement;
 
-        XmlNodeList xnl0 = root.GetElementsByTagName("Level");
-        foreach (XmlNode data in xnl0)
+        foreach (XmlNode data in root.GetElementsByTagName("Level"))
         {
-            XmlNodeList keyInfo = ((XmlElement)data).ChildNodes;
+            XmlNodeList keyInfo = data.ChildNodes;
             foreach (XmlNode node in keyInfo)
             {
                 switch (node.Name)
                 {
                     case "id":
-                        lSDid = XmlConvert.ToInt32(node.InnerText);
+                        saveLevelId = XmlConvert.ToInt32(node.InnerText);
                         break;
                     case "isPass":
-                        node.InnerText = GetLevelStarData(lSDid).isPass.ToString();
+                        node.InnerText = GetLevelStarData(saveLevelId).isPass.ToString();
                         break;
                     case "starNum":
-                        node.InnerText = GetLevelStarData(lSDid).starNum.ToString();
+                        node.InnerText = GetLevelStarData(saveLevelId).starNum.ToString();
                         break;
                     case "isGetReward":
-                        node.InnerText = GetLevelStarData(lSDid).isGetReward.ToString();
+                        node.InnerText = GetLevelStarData(saveLevelId).isGetReward.ToString();
                         break;
                 }
             }
@@ -448,15 +445,14 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.AppendChild(root);
 
         XmlNode configsNode = xmlDoc.SelectSingleNode("Gen");
-        var _allKeyList0 = Singleton<ReadXml>.GetInstance().m_roleShop.Keys;
-        foreach (int _theID0 in _allKeyList0)
+        foreach (int _roleId in Singleton<ReadXml>.GetInstance().m_roleShop.Keys)
         {
             XmlElement xeChild0 = xmlDoc.CreateElement("Role");
             XmlElement xeChild00 = xmlDoc.CreateElement("id");
-            xeChild00.InnerText = _theID0.ToString();
+            xeChild00.InnerText = _roleId.ToString();
             xeChild0.AppendChild(xeChild00);
             XmlElement xeChild01 = xmlDoc.CreateElement("isHave");
-            if (_theID0 == 1001)
+            if (_roleId == 1001)
             {
                 xeChild01.InnerText = "1";
             }
@@ -521,12 +517,11 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.LoadXml(xml);
         XmlElement root = xmlDoc.DocumentElement;
 
-        XmlNodeList xnl0 = root.GetElementsByTagName("Role");
-        foreach (XmlNode data in xnl0)
+        foreach (XmlNode data in root.GetElementsByTagName("Role"))
         {
             RoleIsHaveData _roleIsHaveData = new RoleIsHaveData();
 
-            XmlNodeList keyInfo = ((XmlElement)data).ChildNodes;
+            XmlNodeList keyInfo = data.ChildNodes;
             foreach (XmlNode node in keyInfo)
             {
                 switch (node.Name)
@@ -555,22 +550,21 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.LoadXml(xml);
         XmlElement root = xmlDoc.DocumentElement;
 
-        XmlNodeList xnl0 = root.GetElementsByTagName("Role");
-        foreach (XmlNode data in xnl0)
+        foreach (XmlNode data in root.GetElementsByTagName("Role"))
         {
-            XmlNodeList keyInfo = ((XmlElement)data).ChildNodes;
+            XmlNodeList keyInfo = data.ChildNodes;
             foreach (XmlNode node in keyInfo)
             {
                 switch (node.Name)
                 {
                     case "id":
-                        rIHD = XmlConvert.ToInt32(node.InnerText);
+                        saveRoleId = XmlConvert.ToInt32(node.InnerText);
                         break;
                     case "isHave":
-                        node.InnerText = GetRoleIsHaveData(rIHD).isHave.ToString();
+                        node.InnerText = GetRoleIsHaveData(saveRoleId).isHave.ToString();
                         break;
                     case "chips":
-                        node.InnerText = GetRoleIsHaveData(rIHD).chips.ToString();
+                        node.InnerText = GetRoleIsHaveData(saveRoleId).chips.ToString();
                         break;
                 }
             }
@@ -596,15 +590,14 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.AppendChild(root);
 
         XmlNode configsNode = xmlDoc.SelectSingleNode("Gen");
-        var _allKeyList0 = Singleton<ReadXml>.GetInstance().m_powerUpsShop.Keys;
-        foreach (int _theID0 in _allKeyList0)
+        foreach (int _itemId in Singleton<ReadXml>.GetInstance().m_powerUpsShop.Keys)
         {
             XmlElement xeChild0 = xmlDoc.CreateElement("Item");
             XmlElement xeChild00 = xmlDoc.CreateElement("id");
-            xeChild00.InnerText = _theID0.ToString();
+            xeChild00.InnerText = _itemId.ToString();
             xeChild0.AppendChild(xeChild00);
             XmlElement xeChild01 = xmlDoc.CreateElement("number");
-            switch (_theID0)
+            switch (_itemId)
             {
                 case BaseConfigs.PROP_ENERGY:
                     xeChild01.InnerText = "3";
@@ -621,7 +614,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
             }
             xeChild0.AppendChild(xeChild01);
             XmlElement xeChild02 = xmlDoc.CreateElement("isOnceBuy");
-            if (_theID0 == BaseConfigs.PROP_REMOVEADS)
+            if (_itemId == BaseConfigs.PROP_REMOVEADS)
             {
                 xeChild02.InnerText = "1";
             }
@@ -686,12 +679,11 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.LoadXml(xml);
         XmlElement root = xmlDoc.DocumentElement;
 
-        XmlNodeList xnl0 = root.GetElementsByTagName("Item");
-        foreach (XmlNode data in xnl0)
+        foreach (XmlNode data in root.GetElementsByTagName("Item"))
         {
             ItemPropData _itemsPropData = new ItemPropData();
 
-            XmlNodeList keyInfo = ((XmlElement)data).ChildNodes;
+            XmlNodeList keyInfo = data.ChildNodes;
             foreach (XmlNode node in keyInfo)
             {
                 switch (node.Name)
@@ -723,25 +715,24 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         xmlDoc.LoadXml(xml);
         XmlElement root = xmlDoc.DocumentElement;
 
-        XmlNodeList xnl0 = root.GetElementsByTagName("Item");
-        foreach (XmlNode data in xnl0)
+        foreach (XmlNode data in root.GetElementsByTagName("Item"))
         {
-            XmlNodeList keyInfo = ((XmlElement)data).ChildNodes;
+            XmlNodeList keyInfo = data.ChildNodes;
             foreach (XmlNode node in keyInfo)
             {
                 switch (node.Name)
                 {
                     case "id":
-                        iPD = XmlConvert.ToInt32(node.InnerText);
+                        saveItemId = XmlConvert.ToInt32(node.InnerText);
                         break;
                     case "number":
-                        node.InnerText = GetItemsPropData(iPD).number.ToString();
+                        node.InnerText = GetItemsPropData(saveItemId).number.ToString();
                         break;
                     case "isOnceBuy":
-                        node.InnerText = GetItemsPropData(iPD).isOnceBuy.ToString();
+                        node.InnerText = GetItemsPropData(saveItemId).isOnceBuy.ToString();
                         break;
                     case "isHave":
-                        node.InnerText = GetItemsPropData(iPD).isHave.ToString();
+                        node.InnerText = GetItemsPropData(saveItemId).isHave.ToString();
                         break;
                 }
             }
