@@ -121,7 +121,7 @@ public class LuckDrawPanelCtrl : UIManage
     int diZeng = 0;
 
     int _randomIndex;
-    float _randomAngel;
+    float _randomAngle;
 
     void StartRotate()
     {
@@ -145,9 +145,9 @@ public class LuckDrawPanelCtrl : UIManage
                 }
             }
         }
-        _randomAngel = UnityEngine.Random.Range(itemsAngleRange[_randomIndex][0], itemsAngleRange[_randomIndex][1]);
+        _randomAngle = UnityEngine.Random.Range(itemsAngleRange[_randomIndex][0], itemsAngleRange[_randomIndex][1]);
 
-        ConfigHas(_randomAngel + 1800, 8, iTween.EaseType.easeOutQuint, "RotateCallBack");
+        ConfigHas(_randomAngle + 1800, 8, iTween.EaseType.easeOutQuint, "RotateCallBack");
         iTween.RotateAdd(luckDrawBK, itweenHas);
         isRotating = true;
     }

@@ -16,7 +16,7 @@ public class FaceBookAdScript
     private InterstitialAd interstitialAd;
     private RewardedVideoAd rewardedVideoAd;
 
-    private bool isLoaded;
+    private bool isInterstitialLoaded;
     private bool isVideoLoaded;
     private bool didClose;
 
@@ -128,7 +128,7 @@ public class FaceBookAdScript
         interstitialAd.InterstitialAdDidLoad = delegate () {
             Debug.Log("Interstitial ad loaded.");
 
-            isLoaded = true;
+            isInterstitialLoaded = true;
             didClose = false;
             AdManager.instance.FCallBack(0, "Interstitial ad loaded");
 
@@ -171,10 +171,10 @@ public class FaceBookAdScript
     {
         if (interstitialAd == null)
             return false;
-        if (isLoaded)
+        if (isInterstitialLoaded)
         {
             interstitialAd.Show();
-            isLoaded = false;
+            isInterstitialLoaded = false;
             return true;
 
         }

@@ -46,10 +46,10 @@ public class MapCtrl : MonoBehaviour {
 
 			Singleton<BaseConfigs>.GetInstance().y_change_num = Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[level].itemList.Length + aroundNum;
 
-			float curArrayIndex = (float)((Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[level].itemList.Length + aroundNum) / 19);
-			float curWideNum = (float)((Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[level].itemList[0].Length + aroundNum) / 10);
+			float curHighNum = (Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[level].itemList.Length + aroundNum) / 19;
+			float curWideNum = (Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[level].itemList[0].Length + aroundNum) / 10;
 
-			for (int i = 0; i < curArrayIndex + 1; i++)
+			for (int i = 0; i < curHighNum + 1; i++)
 			{
 				for (int j = 0; j < curWideNum + 1; j++)
 				{

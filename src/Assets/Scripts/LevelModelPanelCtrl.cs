@@ -152,9 +152,7 @@ public class LevelModelPanelCtrl : UIManage
     //加载关卡按钮
     private void LoadLevelBtn()
     {
-        int countIndex = Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys.Count;
-
-        foreach (int keys in Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys)
+        foreach (int levelId in Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys)
         {
             //btn_level_x图片x的数量
             int numberItem = Random.Range(1, 4);
@@ -167,21 +165,21 @@ public class LevelModelPanelCtrl : UIManage
 
             GameObject level = Instantiate(Resources.Load(patn_btn_level)) as GameObject;
             level.transform.SetParent(pool_btn_level.transform, true);
-            level.name = keys.ToString();
+            level.name = levelId.ToString();
             levelNum++;
             //按钮数字修改
-            level.GetComponentInChildren<Text>().text = keys.ToString();
-            if (Singleton<LoadSaveXML>.GetInstance().GetLevelStarData(keys).isPass == 1)
+            level.GetComponentInChildren<Text>().text = levelId.ToString();
+            if (Singleton<LoadSaveXML>.GetInstance().GetLevelStarData(levelId).isPass == 1)
             {
                 level.transform.Find("Icon").GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/Btn/btn_level_" + numberItem + "_canClick");
                 level.GetComponent<Button>().interactable = true;
 
-                for (int j = 0; j < Singleton<LoadSaveXML>.GetInstance().GetLevelStarData(keys).starNum; j++)
+                for (int j = 0; j < Singleton<LoadSaveXML>.GetInstance().GetLevelStarData(levelId).starNum; j++)
                 {
                     level.transform.Find("StarList").GetChild(j).Find("star_up").gameObject.SetActive(true);
                 }
             }
-            else if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel == keys)
+            else if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel == levelId)
             {
                 level.transform.Find("Icon").GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/Btn/btn_level_" + numberItem + "_canClick");
                 level.GetComponent<Button>().interactable = true;
@@ -210,15 +208,15 @@ public class LevelModelPanelCtrl : UIManage
                     levelLine.GetComponentInChildren<Image>().enabled = false;
                 }
 
-                GameObject lAST = Instantiate(Resources.Load(patn_btn_level)) as GameObject;
-                lAST.transform.SetParent(pool_btn_level.transform, true);
+                GameObject comingSoonBtn = Instantiate(Resources.Load(patn_btn_level)) as GameObject;
+                comingSoonBtn.transform.SetParent(pool_btn_level.transform, true);
 
-                lAST.transform.Find("Icon").GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/Btn/btn_level_" + numberItem + "_notClick");
-                lAST.transform.Find("StarList").gameObject.SetActive(false);
-                lAST.transform.Find("levelNumber").GetComponent<RectTransform>().sizeDelta = new Vector2(458,96);
-                lAST.GetComponentInChildren<Text>().text = "ComingSoon";
-                lAST.GetComponentInChildren<Text>().fontSize = 60;
-                lAST.GetComponent<Button>().interactable = false;
+                comingSoonBtn.transform.Find("Icon").GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/Btn/btn_level_" + numberItem + "_notClick");
+                comingSoonBtn.transform.Find("StarList").gameObject.SetActive(false);
+                comingSoonBtn.transform.Find("levelNumber").GetComponent<RectTransform>().sizeDelta = new Vector2(458,96);
+                comingSoonBtn.GetComponentInChildren<Text>().text = "ComingSoon";
+                comingSoonBtn.GetComponentInChildren<Text>().fontSize = 60;
+                comingSoonBtn.GetComponent<Button>().interactable = false;
             }
         }
     }

@@ -35,7 +35,7 @@ public class LoadUICtrl : MonoBehaviourBase
             Singleton<BaseConfigs>.GetInstance().isLoaded = true;
             Singleton<ReadXml>.GetInstance().LoadAllXml();
             //创建广告对象
-            GameObject adObj = Instantiate(Resources.Load("Prefab/AdObj")) as GameObject;
+            Instantiate(Resources.Load("Prefab/AdObj"));
             Singleton<BaseConfigs>.GetInstance().someTipPanel = Instantiate(Resources.Load("Prefab/UI/SomeTipPanel"), transform) as GameObject;
         }
 

@@ -201,20 +201,20 @@ public class Obs_wall:MonoBehaviour
     private void ChangeBian(string _b_name)
     {
         transform.Find(_b_name).gameObject.SetActive(true);
-        int xIndex = UnityEngine.Random.Range(0 , 100);
-        if (xIndex < 5)
+        int randomNum = UnityEngine.Random.Range(0 , 100);
+        if (randomNum < 5)
         {
             transform.Find(_b_name).GetComponent<SpriteRenderer>().sprite = Resources.Load("Image/SceneObj/5001_B_01", typeof (Sprite)) as Sprite;
-        }else if (xIndex >= 5 && xIndex < 10)
+        }else if (randomNum >= 5 && randomNum < 10)
         {
             transform.Find(_b_name).GetComponent<SpriteRenderer>().sprite = Resources.Load("Image/SceneObj/5001_B_02" , typeof (Sprite)) as Sprite;
-        }else if (xIndex >= 10 && xIndex < 15)
+        }else if (randomNum >= 10 && randomNum < 15)
         {
             transform.Find(_b_name).GetComponent<SpriteRenderer>().sprite = Resources.Load("Image/SceneObj/5001_B_04" , typeof (Sprite)) as Sprite;
-        }else if (xIndex >= 15 && xIndex < 20)
+        }else if (randomNum >= 15 && randomNum < 20)
         {
             transform.Find(_b_name).GetComponent<SpriteRenderer>().sprite = Resources.Load("Image/SceneObj/5001_B_05" , typeof (Sprite)) as Sprite;
-        }else if (xIndex >= 20 && xIndex < 60)
+        }else if (randomNum >= 20 && randomNum < 60)
         {
             transform.Find(_b_name).GetComponent<SpriteRenderer>().sprite = Resources.Load("Image/SceneObj/5001_B_03" , typeof (Sprite)) as Sprite;
         }else

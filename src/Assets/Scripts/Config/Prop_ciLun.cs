@@ -44,11 +44,11 @@ public class Prop_ciLun : MonoBehaviour
         iTween.ScaleTo(transform.Find("4001_yz").gameObject, scaleHas);
     }
 
-    private void ScaleChangeConfig(float _time,Vector3 _targetPos, string _callBackName)
+    private void ScaleChangeConfig(float _time,Vector3 _targetScale, string _callBackName)
     {
         scaleHas.Clear();
         scaleHas.Add("time", _time);
-        scaleHas.Add("scale", _targetPos);
+        scaleHas.Add("scale", _targetScale);
         scaleHas.Add("oncomplete", _callBackName);
         scaleHas.Add("easetype", iTween.EaseType.linear);
         scaleHas.Add("oncompletetarget", gameObject);

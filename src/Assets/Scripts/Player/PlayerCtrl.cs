@@ -301,15 +301,15 @@ public class PlayerCtrl : MonoBehaviourBase
         }
     }
     float rmr_t; //恢复旋转参数
-    private Vector3 curAngel; //弹射过程的角度
+    private Vector3 curAngle; //弹射过程的角度
     IEnumerator WaitForResetMoveRotateAni()
     {
         rmr_t = 0;
-        curAngel = transform.Find("item").localEulerAngles;
+        curAngle = transform.Find("item").localEulerAngles;
         while (rmr_t < 1)
         {
             rmr_t += Time.deltaTime / 0.3f;
-            transform.Find("item").localEulerAngles = Vector3.Lerp(curAngel, Vector3.zero, rmr_t);
+            transform.Find("item").localEulerAngles = Vector3.Lerp(curAngle, Vector3.zero, rmr_t);
             yield return null;
         }
     }
@@ -991,8 +991,8 @@ public class PlayerCtrl : MonoBehaviourBase
     {
         for(int i = lastHW.Count - 1;i > -1;i--)
         {
-            int index = Singleton<BaseConfigs>.GetInstance().mapArray[lastHW[i][0]][lastHW[i][1]];
-            if(index != BaseConfigs.MAPTYPE_NONE)
+            int cellType = Singleton<BaseConfigs>.GetInstance().mapArray[lastHW[i][0]][lastHW[i][1]];
+            if(cellType != BaseConfigs.MAPTYPE_NONE)
             {
             }
             else

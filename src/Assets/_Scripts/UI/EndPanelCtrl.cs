@@ -335,21 +335,21 @@ public class EndPanelCtrl : UIManage
     {
         if (currentLevelReward == 0)
         {
-            int tempInt = 0;
+            int rewardNum = 0;
             if (Singleton<BaseConfigs>.GetInstance().currentLevel % 2 == 0)
             {
                 ima_cGearsIcon.sprite = Resources.Load("Image/UI/Shield", typeof(Sprite)) as Sprite;
-                tempInt = 1;
+                rewardNum = 1;
             }
             else
             {
                 ima_cGearsIcon.sprite = Resources.Load("Image/UI/jinBi", typeof(Sprite)) as Sprite;
-                tempInt = 25;
+                rewardNum = 25;
             }
             ima_cGearsIcon.enabled = true;
 
-            float tempNum = Singleton<BaseConfigs>.GetInstance().currentPointNum / Singleton<BaseConfigs>.GetInstance().levelAllPointNum;
-            StartCoroutine(WaitForShowCGerasAnimation(tempNum, tempInt));
+            float pointProgress = Singleton<BaseConfigs>.GetInstance().currentPointNum / Singleton<BaseConfigs>.GetInstance().levelAllPointNum;
+            StartCoroutine(WaitForShowCGerasAnimation(pointProgress, rewardNum));
         }
         else
         {
